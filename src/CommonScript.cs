@@ -19,19 +19,6 @@ public enum Position
     Bottom02
 }
 
-public enum HPosition
-{
-    left,
-    center,
-    right
-}
-
-public enum VPosition
-{
-    bottom,
-    top
-}
-
 public enum Market
 {
     Bazar,

@@ -972,7 +972,7 @@ public class EnvironmentGenerator : MonoBehaviour
 
     public void ShowMeterUI(int Meter)
     {
-
+        LeftShowMeter.text = RightShowMeter.text = Meter.ToString("###,##0");
     }
 
     // World

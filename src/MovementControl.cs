@@ -1004,7 +1004,7 @@ public class MovementControl : MonoBehaviour
     {
         SetWarpup();
         SceneAndWindowController.Instance.Back();
-        SceneAndWindowController.Instance.Show("gamefinish");
+        SceneAndWindowController.Instance.Show("GameFinish");
         OurAdvertisingControl.ShowAgain();
         SaveAchievements();
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Soomla.Store;
-using SimpleJSON;
 using Soomla;
 
 public class InitializeSoomla : MonoBehaviour

@@ -611,8 +611,8 @@ public class mainEvents : MonoBehaviour {
         MovementControl.Instance.ResetGemCoin();
         // Seeds the run's counters with the saved balances so coins and gems collected in play add
         // onto them.
-        MovementControl.Instance.AddCoin(PublicDataControl.PDC.Coin);
-        MovementControl.Instance.AddGem(PublicDataControl.PDC.Gem);
+        MovementControl.Instance.AddCoin((float)PublicDataControl.PDC.Coin);
+        MovementControl.Instance.AddGem((float)PublicDataControl.PDC.Gem);
 
         MovementControl.Instance.CheckVideoToRevive();
 
@@ -737,8 +737,8 @@ public class mainEvents : MonoBehaviour {
     public void Replay()
     {
         MovementControl.Instance.ResetGemCoin();
-        MovementControl.Instance.AddCoin(PublicDataControl.PDC.Coin);
-        MovementControl.Instance.AddGem(PublicDataControl.PDC.Gem);
+        MovementControl.Instance.AddCoin((float)PublicDataControl.PDC.Coin);
+        MovementControl.Instance.AddGem((float)PublicDataControl.PDC.Gem);
 
         MovementControl.Instance.CheckVideoToRevive();
         // Restores time, which Pause set to 0, before resetting the world and the player.
