@@ -267,14 +267,14 @@ public class MovementControl : MonoBehaviour
         // The Forghon button is only re-enabled while no ride is mounted and its countdown is
         // idle. rideIndex <= -1 is the only way this code marks that no ride is active.
         if (Coin >= PriceForghon
-            && Forghon.CurrentState == State.Disable
+            && Forghon.CurrentState == State.Active
             && Forghon.btn.interactable == false
             && rideIndex <= -1)
         {
             Forghon.ButtonInteractable = true;
         }
         if (Coin >= PriceRideReuse
-            && RideReuse.CurrentState == State.Disable
+            && RideReuse.CurrentState == State.Active
             && RideReuse.btn.interactable == false
             && rideIndex <= -1)
         {
@@ -305,14 +305,14 @@ public class MovementControl : MonoBehaviour
             txtCoin.text = Coin.ToString("###,##0");
         }
         if (Coin >= PriceForghon
-            && Forghon.CurrentState == State.Disable
+            && Forghon.CurrentState == State.Active
             && Forghon.btn.interactable == false
             && rideIndex <= -1)
         {
             Forghon.ButtonInteractable = true;
         }
         if (Coin >= PriceRideReuse
-            && RideReuse.CurrentState == State.Disable
+            && RideReuse.CurrentState == State.Active
             && RideReuse.btn.interactable == false
             && rideIndex <= -1)
         {
@@ -1145,7 +1145,7 @@ public class MovementControl : MonoBehaviour
             {
                 RideReuse.gameObject.SetActive(true);
             }
-            else if (RideReuse.CurrentState == State.Disable && !RideReuse.InUse && Coin >= PriceRideReuse)
+            else if (RideReuse.CurrentState == State.Active && !RideReuse.InUse && Coin >= PriceRideReuse)
             {
                 RideReuse.ButtonInteractable = true;
             }
@@ -1169,7 +1169,7 @@ public class MovementControl : MonoBehaviour
         Destroy(Ride);
         EnvironmentGenerator.Instance.SetGenerateBonusRide();
         start = false;
-        if (Forghon.CurrentState == State.Disable && !Forghon.InUse && Coin >= PriceForghon)
+        if (Forghon.CurrentState == State.Active && !Forghon.InUse && Coin >= PriceForghon)
         {
             Forghon.ButtonInteractable = true;
         }

@@ -123,6 +123,9 @@ public static class Game
     /// <summary>True when the named window is open.</summary>
     public static bool IsOpen(string window)
     {
+        foreach (InnerWindows w in SceneAndWindowController.Instance.Windows)
+            if (w.RootName == window)
+                return w.Window.activeInHierarchy;
         return Find(window).activeInHierarchy;
     }
 

@@ -115,6 +115,9 @@ public class RecordServer
         string page = request.Url.AbsolutePath.TrimStart('/');
         string action = page == "getRecords.aspx" ? Get(query, "Action") : Get(form, "action");
         string p = page == "getRecords.aspx" ? Get(query, "p") : Get(form, "p");
+        // The site's root page answers anyone: the game asks it to check the connection.
+        if (page == string.Empty)
+            return 200;
         if (p != pass)
             return 403;
         string deviceId = Encryptor.Decrypt(Get(form, "PV")).Split(';')[0];
