@@ -98,11 +98,18 @@ public class RecordServer
                 status = 500;
                 reply = error.Message;
             }
-            context.Response.StatusCode = status;
-            byte[] body = Encoding.UTF8.GetBytes(reply);
-            context.Response.ContentLength64 = body.Length;
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
+            try
+            {
+                context.Response.StatusCode = status;
+                byte[] body = Encoding.UTF8.GetBytes(reply);
+                context.Response.ContentLength64 = body.Length;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // The server was stopped, or the game went away, while it answered.
+            }
         }
     }
 
