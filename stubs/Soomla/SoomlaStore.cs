@@ -47,16 +47,11 @@ namespace Soomla.Store
             GiveItem(itemId, -amount);
         }
 
-        public static int GetItemBalance(string itemId)
+        private static void GiveItem(string itemId, int amount)
         {
             int balance;
             balances.TryGetValue(itemId, out balance);
-            return balance;
-        }
-
-        private static void GiveItem(string itemId, int amount)
-        {
-            balances[itemId] = GetItemBalance(itemId) + amount;
+            balances[itemId] = balance + amount;
         }
     }
 }
