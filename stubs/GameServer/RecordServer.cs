@@ -20,7 +20,6 @@ public class RecordServer
         public int BestScore;
         public int BestMeter;
         public int TotalMeter;
-        public string HistoryBuy;
         public List<int> Delivered = new List<int>();
     }
 
@@ -154,7 +153,6 @@ public class RecordServer
                 player.Name = data.Split(';')[0];
                 break;
             case "insertRecord.aspx HistoryBuy":
-                player.HistoryBuy = data;
                 break;
             case "insertRecord.aspx AwardsDeliverGet":
                 player.Delivered.Add(int.Parse(data));

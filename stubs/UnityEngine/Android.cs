@@ -1,6 +1,4 @@
 // Part of the plain stand-in for the Unity engine: AndroidJavaObject and AndroidJavaClass, the Android bridge; calls are printed.
-using System.Linq;
-
 namespace UnityEngine
 {
     /// <summary>A Java object by class name; nothing runs.</summary>
@@ -18,15 +16,15 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string className) : base(className) { }
 
-        /// <summary>Prints "AndroidJavaClass class.field"; gives an AndroidJavaObject named after the field (the default for other types).</summary>
+        /// <summary>Prints "AndroidJavaClass class.field"; gives an AndroidJavaObject named after the field.</summary>
         public T GetStatic<T>(string fieldName)
         {
             EngineHost.Print("AndroidJavaClass " + className + "." + fieldName);
-            return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
+            return (T)(object)new AndroidJavaObject(fieldName);
         }
 
         /// <summary>Prints "AndroidJavaClass class.method(arg, arg...)".</summary>
         public void CallStatic(string methodName, params object[] args)
-            => EngineHost.Print("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", (args ?? new object[0]).Select(a => a?.ToString() ?? "null")) + ")");
+            => EngineHost.Print("AndroidJavaClass " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
     }
 }

@@ -21,7 +21,7 @@ namespace UnityEngine
     public struct AnimatorStateInfo { }
 
     /// <summary>A script on an animator state; the host calls OnStateExit as the state would end.</summary>
-    public abstract class StateMachineBehaviour : ScriptableObject
+    public abstract class StateMachineBehaviour
     {
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }

@@ -21,19 +21,15 @@ namespace UnityEngine
     {
         AudioClip clipField;
         bool loopField;
-        float spatialBlendField;
-        float minDistanceField = 1f;
-        float maxDistanceField = 500f;
-        AudioMixerGroup outputField;
         [NotCloned] bool playing;
         [NotCloned] float playEnd;
 
         public AudioClip clip { get => clipField; set => clipField = value; }
         public bool loop { get => loopField; set => loopField = value; }
-        public float spatialBlend { get => spatialBlendField; set => spatialBlendField = Mathf.Clamp01(value); }
-        public float minDistance { get => minDistanceField; set => minDistanceField = value; }
-        public float maxDistance { get => maxDistanceField; set => maxDistanceField = value; }
-        public AudioMixerGroup outputAudioMixerGroup { get => outputField; set => outputField = value; }
+        public float spatialBlend { get; set; }
+        public float minDistance { get; set; }
+        public float maxDistance { get; set; }
+        public AudioMixerGroup outputAudioMixerGroup { get; set; }
 
         public bool isPlaying => playing && isActiveAndEnabled && (loopField || Engine.unscaledTime < playEnd);
 

@@ -4,15 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    /// <summary>Log, LogWarning and LogError print through EngineHost.Print; lines drawn are dropped.</summary>
+    /// <summary>Log and LogError print through EngineHost.Print; rays drawn are dropped.</summary>
     public static class Debug
     {
         public static void Log(object message) => EngineHost.Print(message?.ToString() ?? "Null");
-        public static void LogWarning(object message) => EngineHost.Print("Warning: " + message);
         public static void LogError(object message) => EngineHost.Print("Error: " + message);
         internal static void LogException(Exception exception) => EngineHost.Print("Exception: " + exception);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public class GUIStyleState
@@ -31,7 +29,6 @@ namespace UnityEngine
     {
         internal static readonly List<string> labels = new List<string>();
 
-        public static void Label(Rect position, string text) => labels.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
     }
 

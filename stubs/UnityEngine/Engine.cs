@@ -15,7 +15,7 @@ namespace UnityEngine
         static int deferDepth;
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-        static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
+        static readonly List<(GameObject obj, float due)> destroys = new List<(GameObject, float)>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static string currentScene;
@@ -256,8 +256,7 @@ namespace UnityEngine
             switch (c.Waiting)
             {
                 case AsyncOperation a: return a.isDone;
-                case CustomYieldInstruction cy: return !cy.keepWaiting;
-                case Coroutine other: return other.Done;
+                case WWW w: return w.isDone;
                 default: return true;
             }
         }
@@ -304,7 +303,7 @@ namespace UnityEngine
 
         // ---- Destroy ----
 
-        internal static void ScheduleDestroy(Object obj, float delay)
+        internal static void ScheduleDestroy(GameObject obj, float delay)
         {
             destroys.Add((obj, delay > 0 ? time + delay : -1f));
         }
@@ -320,45 +319,30 @@ namespace UnityEngine
         }
 
         /// <summary>OnDisable and OnDestroy, then the object (with its children and components) is gone.</summary>
-        internal static void DestroyNow(Object obj)
+        internal static void DestroyNow(GameObject go)
         {
-            if (obj.destroyed) return;
-            if (obj is GameObject go)
+            if (go.destroyed) return;
+            var tree = new List<GameObject>();
+            Collect(go, tree);
+            foreach (GameObject g in tree)
+                foreach (Component c in g.components.ToArray())
+                    if (c is Behaviour b && b.enableCalled && !b.destroyed)
+                    {
+                        b.enableCalled = false;
+                        b.EngineOnDisable();
+                    }
+            foreach (GameObject g in tree)
+                foreach (Component c in g.components.ToArray())
+                    if (c is Behaviour b && b.awoken && !b.destroyed)
+                        b.EngineOnDestroy();
+            foreach (GameObject g in tree)
             {
-                var tree = new List<GameObject>();
-                Collect(go, tree);
-                foreach (GameObject g in tree)
-                    foreach (Component c in g.components.ToArray())
-                        if (c is Behaviour b && b.enableCalled && !b.destroyed)
-                        {
-                            b.enableCalled = false;
-                            b.EngineOnDisable();
-                        }
-                foreach (GameObject g in tree)
-                    foreach (Component c in g.components.ToArray())
-                        if (c is Behaviour b && b.awoken && !b.destroyed)
-                            b.EngineOnDestroy();
-                foreach (GameObject g in tree)
-                {
-                    foreach (Component c in g.components) Gone(c);
-                    g.destroyed = true;
-                    objects.Remove(g);
-                }
-                Transform t = go.transform;
-                t.parentField?.children.Remove(t);
+                foreach (Component c in g.components) Gone(c);
+                g.destroyed = true;
+                objects.Remove(g);
             }
-            else if (obj is Component comp)
-            {
-                if (comp is Transform) { Debug.LogError("Can't destroy Transform component."); return; }
-                if (comp is Behaviour b && !b.destroyed)
-                {
-                    if (b.enableCalled) { b.enableCalled = false; b.EngineOnDisable(); }
-                    if (b.awoken) b.EngineOnDestroy();
-                }
-                Gone(comp);
-                comp.go?.components.Remove(comp);
-            }
-            else obj.destroyed = true;
+            Transform t = go.transform;
+            t.parentField?.children.Remove(t);
         }
 
         static void Collect(GameObject go, List<GameObject> list)

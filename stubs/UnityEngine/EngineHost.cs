@@ -126,12 +126,6 @@ namespace UnityEngine
             Step();
         }
 
-        public static Vector3 MousePosition
-        {
-            get => Input.mouse;
-            set => Input.mouse = value;
-        }
-
         /// <summary>Next frame: GetKeyDown(key).</summary>
         public static void KeyDown(KeyCode key) => Input.keysNext.Add(key);
 

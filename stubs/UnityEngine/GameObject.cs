@@ -22,13 +22,6 @@ namespace UnityEngine
         public GameObject() : this("New Game Object", false) { }
         public GameObject(string name) : this(name, false) { }
 
-        /// <summary>A GameObject with the given components; with RectTransform (or a UI component) among them its transform is a RectTransform.</summary>
-        public GameObject(string name, params Type[] components) : this(name, Array.Exists(components, NeedsRect))
-        {
-            foreach (Type t in components)
-                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
-        }
-
         internal GameObject(string name, bool rect)
         {
             this.name = name;
@@ -42,7 +35,6 @@ namespace UnityEngine
         public Transform transform => (Transform)components[0];
 
         public string tag { get => tagValue; set => tagValue = value ?? "Untagged"; }
-        public int layer { get; set; }
         public bool CompareTag(string tag) => tagValue == tag;
 
         public bool activeSelf => activeSelfField;
@@ -177,8 +169,7 @@ namespace UnityEngine
 
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
-        public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
+        public override string name => go != null ? go.name : base.name;
 
         public bool CompareTag(string tag) => go.CompareTag(tag);
         public T GetComponent<T>() => go.GetComponent<T>();

@@ -1,4 +1,4 @@
-// Part of the plain stand-in for the Unity engine: MonoBehaviour (messages by name, Invoke, coroutines) and the yield instructions.
+// Part of the plain stand-in for the Unity engine: MonoBehaviour (messages by name, Invoke, coroutines) and Coroutine.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -27,21 +27,13 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     }
 
-    public class YieldInstruction { }
-
     /// <summary>A running coroutine: a stack of routines (a yielded IEnumerator runs inside it).</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour Owner;
         internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
         internal object Waiting;
         internal int YieldFrame;
         internal bool Done;
-    }
-
-    /// <summary>Yielded from a coroutine, it waits until keepWaiting is false.</summary>
-    public abstract class CustomYieldInstruction
-    {
-        public abstract bool keepWaiting { get; }
     }
 }

@@ -20,8 +20,6 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 
         /// <summary>A destroyed object is false, and == null.</summary>
@@ -40,26 +38,24 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        public static Object Instantiate(Object original) => Clone(original, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, (position, rotation));
+        public static Object Instantiate(GameObject original) => Clone(original, null);
+        public static Object Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Clone(original, (position, rotation));
 
         /// <summary>
-        /// Copies the hierarchy of a GameObject (or of a component's GameObject) with all the fields
+        /// Copies the hierarchy of a GameObject with all the fields
         /// of its components; references to objects inside the copied hierarchy, in fields, arrays,
         /// lists and serializable classes, point at their copies. The copy is "name(Clone)", a root
         /// with the original's activeSelf, and wakes up (Awake, OnEnable) before this returns.
         /// </summary>
-        static Object Clone(Object original, (Vector3 pos, Quaternion rot)? place)
+        static Object Clone(GameObject original, (Vector3 pos, Quaternion rot)? place)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcRoot == null) throw new ArgumentException("Only GameObjects and components can be instantiated here.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             Engine.BeginDefer();
             try
             {
-                GameObject root = CloneObjects(srcRoot, map);
-                root.name = srcRoot.name + "(Clone)";
+                GameObject root = CloneObjects(original, map);
+                root.name = original.name + "(Clone)";
                 foreach (var pair in new List<KeyValuePair<object, object>>(map))
                     if (pair.Key is Component src) CopyFields(src, pair.Value, src.GetType(), map);
                 if (place.HasValue)
@@ -67,7 +63,7 @@ namespace UnityEngine
                     root.transform.position = place.Value.pos;
                     root.transform.rotation = place.Value.rot;
                 }
-                return (Object)map[original];
+                return root;
             }
             finally { Engine.EndDefer(); }
         }
@@ -76,7 +72,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(src.name, src.transform is RectTransform);
             copy.tag = src.tag;
-            copy.layer = src.layer;
             copy.activeSelfField = src.activeSelf;
             map[src] = copy;
             map[src.transform] = copy.transform;
@@ -135,22 +130,19 @@ namespace UnityEngine
         // ---- Destroy ----
 
         /// <summary>Destroys at the end of the frame. A GameObject goes with its children and components.</summary>
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(GameObject obj) => Destroy(obj, 0f);
 
         /// <summary>Destroys at the end of the frame in which t seconds of scaled time have passed.</summary>
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(GameObject obj, float t)
         {
             if (IsNull(obj)) return;
             Engine.ScheduleDestroy(obj, t);
         }
 
         /// <summary>Keeps the object's root through scene loads.</summary>
-        public static void DontDestroyOnLoad(Object target)
+        public static void DontDestroyOnLoad(GameObject target)
         {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
+            target.transform.root.gameObject.dontDestroyOnLoad = true;
         }
     }
-
-    public class ScriptableObject : Object { }
 }

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+    public enum ForceMode { Acceleration = 5, Impulse = 1, VelocityChange = 2 }
 
     /// <summary>A world-space axis-aligned box.</summary>
     internal struct Bounds
@@ -16,7 +16,7 @@ namespace UnityEngine
             => min.x < o.max.x && max.x > o.min.x && min.y < o.max.y && max.y > o.min.y && min.z < o.max.z && max.z > o.min.z;
     }
 
-    /// <summary>A collider is a box: its local box through the transform, as a world axis-aligned box.</summary>
+    /// <summary>A collider is a box around the object: its local size through the transform, as a world axis-aligned box.</summary>
     public abstract class Collider : Component
     {
         bool enabledField = true;
@@ -25,7 +25,7 @@ namespace UnityEngine
         public bool enabled { get => enabledField; set => enabledField = value; }
         public bool isTrigger { get => isTriggerField; set => isTriggerField = value; }
 
-        internal abstract void LocalBox(out Vector3 center, out Vector3 size);
+        internal abstract Vector3 LocalBox();
 
         internal bool Live => enabledField && !destroyed && go != null && go.activeInHierarchy;
 
@@ -46,13 +46,13 @@ namespace UnityEngine
         {
             get
             {
-                LocalBox(out Vector3 c, out Vector3 s);
+                Vector3 s = LocalBox();
                 Transform t = transform;
                 Vector3 h = s * 0.5f;
                 Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), max = -min;
                 for (int i = 0; i < 8; i++)
                 {
-                    Vector3 corner = c + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
+                    Vector3 corner = new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
                     Vector3 w = t.TransformPoint(corner);
                     min = new Vector3(Math.Min(min.x, w.x), Math.Min(min.y, w.y), Math.Min(min.z, w.z));
                     max = new Vector3(Math.Max(max.x, w.x), Math.Max(max.y, w.y), Math.Max(max.z, w.z));
@@ -64,47 +64,22 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        Vector3 centerField;
         Vector3 sizeField = Vector3.one;
-        public Vector3 center { get => centerField; set => centerField = value; }
         public Vector3 size { get => sizeField; set => sizeField = value; }
-        internal override void LocalBox(out Vector3 c, out Vector3 s) { c = centerField; s = sizeField; }
+        internal override Vector3 LocalBox() => sizeField;
     }
 
-    /// <summary>A capsule as the box around it: height along direction (0 x, 1 y, 2 z), 2*radius across.</summary>
+    /// <summary>An upright capsule as the box around it: height tall, 2*radius across.</summary>
     public class CapsuleCollider : Collider
     {
-        Vector3 centerField;
         float radiusField = 0.5f;
         float heightField = 2f;
-        int directionField = 1;
-        public Vector3 center { get => centerField; set => centerField = value; }
         public float radius { get => radiusField; set => radiusField = value; }
         public float height { get => heightField; set => heightField = value; }
-        public int direction { get => directionField; set => directionField = value; }
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
+        internal override Vector3 LocalBox()
         {
-            c = centerField;
             float d = 2 * radiusField;
-            s = new Vector3(d, d, d);
-            s[directionField] = Math.Max(heightField, d);
-        }
-    }
-
-    /// <summary>A capsule-shaped collider that also counts as a body for triggers.</summary>
-    public class CharacterController : Collider
-    {
-        Vector3 centerField;
-        float radiusField = 0.5f;
-        float heightField = 2f;
-        public Vector3 center { get => centerField; set => centerField = value; }
-        public float radius { get => radiusField; set => radiusField = value; }
-        public float height { get => heightField; set => heightField = value; }
-        internal override void LocalBox(out Vector3 c, out Vector3 s)
-        {
-            c = centerField;
-            float d = 2 * radiusField;
-            s = new Vector3(d, Math.Max(heightField, d), d);
+            return new Vector3(d, Math.Max(heightField, d), d);
         }
     }
 
@@ -119,15 +94,12 @@ namespace UnityEngine
         public bool useGravity { get => useGravityField; set => useGravityField = value; }
         public bool isKinematic { get => isKinematicField; set => isKinematicField = value; }
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematicField) return;
             float dt = Time.fixedDeltaTime;
             switch (mode)
             {
-                case ForceMode.Force: velocityField += force * dt; break;
                 case ForceMode.Acceleration: velocityField += force * dt; break;
                 case ForceMode.Impulse: velocityField += force; break;
                 case ForceMode.VelocityChange: velocityField += force; break;
@@ -140,7 +112,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider?.gameObject;
-        public Transform transform => collider?.transform;
     }
 
     public struct Ray
@@ -156,30 +127,24 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
         public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        public static Vector3 gravity => new Vector3(0, -9.81f, 0);
 
-        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, float.PositiveInfinity, DefaultRaycastLayers, out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Cast(origin, direction, maxDistance, DefaultRaycastLayers, out hitInfo);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(origin, direction, maxDistance, layerMask, out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray.origin, ray.direction, out hitInfo);
 
         /// <summary>The nearest box the ray enters (a box holding the origin is not hit), among enabled colliders of active objects.</summary>
-        static bool Cast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask, out RaycastHit hit)
+        static bool Cast(Vector3 origin, Vector3 direction, out RaycastHit hit)
         {
             hit = default;
             Vector3 d = direction.normalized;
             if (d == Vector3.zero) return false;
-            float best = maxDistance;
+            float best = float.PositiveInfinity;
             bool found = false;
             foreach (Collider c in PhysicsWorld.AllColliders())
             {
-                if ((layerMask & (1 << c.go.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 if (!RayBox(origin, d, b, out float t) || t > best) continue;
                 best = t;
@@ -220,7 +185,6 @@ namespace UnityEngine
         {
             triggers.Clear();
             contacts.Clear();
-            Physics.gravity = new Vector3(0, -9.81f, 0);
         }
 
         internal static List<Collider> AllColliders()
@@ -268,7 +232,7 @@ namespace UnityEngine
             for (int i = 0; i < all.Count; i++)
             {
                 Collider a = all[i];
-                if (bodies[i] == null && !(a is CharacterController)) continue;
+                if (bodies[i] == null) continue;
                 for (int j = 0; j < all.Count; j++)
                 {
                     Collider b = all[j];

@@ -8,8 +8,8 @@ using System.Text;
 namespace UnityEngine
 {
     /// <summary>
-    /// Read from EngineHost.PrefsPath on first use and written back on every Set, Delete and Save:
-    /// one line per key, "type base64(key) base64(value)" with type s, i or f.
+    /// Read from EngineHost.PrefsPath on first use and written back on every Set, DeleteAll and Save:
+    /// one line per key, "type base64(key) base64(value)" with type s or i.
     /// </summary>
     public static class PlayerPrefs
     {
@@ -64,19 +64,7 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) => TryGet(key, 's', out string v) ? v : defaultValue;
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => TryGet(key, 'i', out string v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) => TryGet(key, 'f', out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-
-        public static bool HasKey(string key) => key != null && Values.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            if (key != null && Values.Remove(key)) Write();
-        }
 
         public static void DeleteAll()
         {

@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
     /// <summary>A scene load in progress: progress 0 in the frame it starts, then 0.3, 0.6, 0.9 over the next three frames; loaded and done on the fourth.</summary>
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         internal string sceneName;
         internal int startFrame;
@@ -43,8 +43,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public static class SceneManager
-    {
-        public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-    }
+    /// <summary>Only the namespace is named (by the game's using directives).</summary>
+    public static class SceneManager { }
 }

@@ -23,7 +23,7 @@ namespace UnityEngine
         public static int frameCount => Engine.frameCount;
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     /// <summary>The mouse (button 0 is the touch) and the keys, as the host gives them for the frame.</summary>
     public static class Input

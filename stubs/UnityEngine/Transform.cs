@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space { World = 0, Self = 1 }
+    public enum Space { World = 0 }
 
     /// <summary>
     /// Local position, rotation and scale under a parent. World values are the parent's
@@ -79,9 +79,7 @@ namespace UnityEngine
         // ---- local ----
 
         public Vector3 localPosition { get => localPositionField; set => localPositionField = value; }
-        public Quaternion localRotation { get => localRotationField; set => localRotationField = value.Valid; }
         public Vector3 localScale { get => localScaleField; set => localScaleField = value; }
-        public Vector3 localEulerAngles { get => localRotationField.eulerAngles; set => localRotationField = Quaternion.Euler(value); }
 
         // ---- world ----
 
@@ -103,7 +101,6 @@ namespace UnityEngine
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -120,42 +117,29 @@ namespace UnityEngine
         // ---- moving ----
 
         /// <summary>Moves along the object's own axes.</summary>
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        public void Translate(Vector3 translation) => position += rotation * translation;
 
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-        }
-
-        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-        {
-            Quaternion q = Quaternion.Euler(xAngle, yAngle, zAngle);
-            if (relativeTo == Space.Self) localRotation = localRotationField * q;
-            else rotation = q * rotation;
-        }
+        /// <summary>Rotates about the world axes (Space.World, the only space the game passes).</summary>
+        public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) => rotation = Quaternion.Euler(xAngle, yAngle, zAngle) * rotation;
     }
 
-    /// <summary>The transform of a UI element: a size (sizeDelta) around its pivot; anchoredPosition is the local x and y; anchors are kept only.</summary>
+    /// <summary>The transform of a UI element: a size (sizeDelta); anchoredPosition sets the local x and y; pivot and anchors are kept only.</summary>
     public sealed class RectTransform : Transform
     {
         Vector2 sizeDeltaField = new Vector2(100, 100);
-        Vector2 pivotField = new Vector2(0.5f, 0.5f);
-        Vector2 anchorMinField = new Vector2(0.5f, 0.5f);
-        Vector2 anchorMaxField = new Vector2(0.5f, 0.5f);
 
         internal RectTransform() { }
 
         public Vector2 sizeDelta { get => sizeDeltaField; set => sizeDeltaField = value; }
-        public Vector2 pivot { get => pivotField; set => pivotField = value; }
-        public Vector2 anchorMin { get => anchorMinField; set => anchorMinField = value; }
-        public Vector2 anchorMax { get => anchorMaxField; set => anchorMaxField = value; }
+        public Vector2 pivot { get; set; }
+        public Vector2 anchorMin { get; set; }
+        public Vector2 anchorMax { get; set; }
 
         public Vector2 anchoredPosition
         {
-            get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
 
-        public Rect rect => new Rect(-sizeDeltaField.x * pivotField.x, -sizeDeltaField.y * pivotField.y, sizeDeltaField.x, sizeDeltaField.y);
+        public Rect rect => new Rect(0, 0, sizeDeltaField.x, sizeDeltaField.y);
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke()
         {
@@ -29,8 +28,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0);
@@ -113,36 +110,29 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         string textField = "";
-        int fontSizeField = 14;
 
         public string text { get => textField; set => textField = value ?? ""; }
-        public int fontSize { get => fontSizeField; set => fontSizeField = value; }
 
-        /// <summary>The settings for a box of the given size with this text's font size.</summary>
+        /// <summary>The settings for a box of the given size with this text's font size (14).</summary>
         public TextGenerationSettings GetGenerationSettings(Vector2 extents)
-            => new TextGenerationSettings { fontSize = fontSizeField, generationExtents = extents };
+            => new TextGenerationSettings { fontSize = 14, generationExtents = extents };
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         float fillAmountField = 1f;
-        bool fillClockwiseField = true;
 
         /// <summary>Kept between 0 and 1.</summary>
         public float fillAmount { get => fillAmountField; set => fillAmountField = Mathf.Clamp01(value); }
-        public bool fillClockwise { get => fillClockwiseField; set => fillClockwiseField = value; }
+        public bool fillClockwise { get; set; }
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
-        Texture textureField;
-
-        public Texture texture { get => textureField; set => textureField = value; }
+        public Texture texture { get; set; }
     }
 
     public class Selectable : MonoBehaviour
@@ -154,20 +144,16 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        UnityEvent onClickField = new UnityEvent();
 
-        ButtonClickedEvent onClickField = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick { get => onClickField; set => onClickField = value; }
+        public UnityEvent onClick => onClickField;
     }
 
     /// <summary>onValueChanged fires only when isOn changes.</summary>
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
-
         bool isOnField = true;
-        public ToggleEvent onValueChanged = new ToggleEvent();
+        public UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
 
         public bool isOn
         {

@@ -21,7 +21,7 @@ namespace UnityEngine
     /// A GET (or a form POST when a form is given) started at once on a task. isDone turns true
     /// when it ends; error is null when the answer was 2xx, else the failure or "code reason".
     /// </summary>
-    public class WWW : CustomYieldInstruction
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
@@ -55,6 +55,5 @@ namespace UnityEngine
         public bool isDone => done;
         public string error => done ? errorText : null;
         public string text => done ? Encoding.UTF8.GetString(body) : "";
-        public override bool keepWaiting => !done;
     }
 }
