@@ -643,7 +643,7 @@ public static class Scenes
 
     // ---- helpers ----
 
-    static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
+    public static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
     {
         var go = new GameObject(name);
         if (parent != null)
@@ -658,7 +658,7 @@ public static class Scenes
         return go;
     }
 
-    static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
+    public static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
 
     static Text MakeText(string name, GameObject parent, string text = "")
     {

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 public partial class WidgetTests
 {
@@ -29,17 +30,6 @@ public partial class WidgetTests
         go.SetActive(false);
         return go;
     }
-
-    static GameObject Make(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0)
-    {
-        var go = new GameObject(name);
-        if (parent != null)
-            go.transform.SetParent(parent.transform, false);
-        go.transform.localPosition = new Vector3(x, y, z);
-        return go;
-    }
-
-    static T Add<T>(GameObject go) where T : Component => go.AddComponent<T>();
 
     static void Near(Color e, Color a, float d = 0.01f)
     {
