@@ -253,10 +253,11 @@ public class DayNightControl : MonoBehaviour
 
     /// <summary>
     /// Jumps straight to a look without a transition and leaves the fog distances alone. The
-    /// parameter shadows the Status field, which this method does not change.
+    /// Status field follows the look, so the next Change blends away from it.
     /// </summary>
     public void Set(DayNightStatus Status)
     {
+        this.Status = Status;
         switch (Status)
         {
             case DayNightStatus.Day:

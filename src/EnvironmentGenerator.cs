@@ -378,6 +378,8 @@ public class EnvironmentGenerator : MonoBehaviour
         lastBonusRide = 0;
         lastBonusGem = 0;
         dts = 0;
+        repeatIndex = 0;
+        MeterToShow.Clear();
         dtDayNigh = 0;
         useRide = false;
 
@@ -769,9 +771,7 @@ public class EnvironmentGenerator : MonoBehaviour
 
             rideBonus = Random.Range(VariationBonus.Minimum, VariationBonus.Maximum);
 
-            // The draw is in 1..ChanceToBonus, so it is always <= ChanceToBonus and a ride spawns
-            // on every interval. The same applies to the gem below.
-            float chanceToBonus = Random.Range(1, ChanceToBonus);
+            float chanceToBonus = Random.Range(1, 100);
             if (chanceToBonus <= ChanceToBonus)
             {
                 int indexOfRide = Random.Range(0, IndexOfRides.Length);
@@ -805,7 +805,7 @@ public class EnvironmentGenerator : MonoBehaviour
 
             gemBonus = Random.Range(VariationGem.Minimum, VariationGem.Maximum);
 
-            float chanceToBonus = Random.Range(1, ChanceToGem);
+            float chanceToBonus = Random.Range(1, 100);
             if (chanceToBonus <= ChanceToGem)
             {
                 float randHC = 0;

@@ -52,8 +52,8 @@ public static class Fa
     }
 
     /// <summary>
-    /// Replaces each letter with its joined form, in reading order. Lam followed by alef becomes
-    /// their ligature.
+    /// Replaces each letter with its joined form, in reading order, one letter out for each letter
+    /// in: RTLText maps line breaks back onto its input by position.
     /// </summary>
     private static string shape(string s)
     {
@@ -68,12 +68,6 @@ public static class Fa
                 continue;
             }
             bool before = joinsNext(s, i);
-            if (c == '\u0644' && i + 1 < s.Length && lamAlef(s[i + 1]) != 0)
-            {
-                sb.Append((char)(lamAlef(s[i + 1]) + (before ? 1 : 0)));
-                i++;
-                continue;
-            }
             int count = table[t + 2];
             bool after = count == 4 && joinsPrevious(s, i);
             int form = 0;
@@ -128,27 +122,6 @@ public static class Fa
     private static bool mark(char c)
     {
         return (c >= '\u064B' && c <= '\u065F') || c == '\u0670';
-    }
-
-    /// <summary>
-    /// The isolated lam-alef ligature for an alef, or 0 when c is no alef; the final form follows
-    /// it.
-    /// </summary>
-    private static int lamAlef(char c)
-    {
-        switch (c)
-        {
-            case '\u0622':
-                return 0xFEF5;
-            case '\u0623':
-                return 0xFEF7;
-            case '\u0625':
-                return 0xFEF9;
-            case '\u0627':
-                return 0xFEFB;
-            default:
-                return 0;
-        }
     }
 
     /// <summary>

@@ -5,10 +5,10 @@ using UnityEngine.UI;
 public class MovementControl : MonoBehaviour
 {
     public GameObject defaultPlayerPosition;
-    public float levelBaseCoin;
-    public float levelBaseGem;
-    public float levelCoin;
-    public float levelGem;
+    public double levelBaseCoin;
+    public double levelBaseGem;
+    public double levelCoin;
+    public double levelGem;
     public GameObject Player;
 
     /// <summary>
@@ -95,10 +95,10 @@ public class MovementControl : MonoBehaviour
     /// <summary>
     /// مقدار سکه فعلی
     /// </summary>
-    public float coin;
-    public float baseCoin;
-    public float gem;
-    public float baseGem;
+    public double coin;
+    public double baseCoin;
+    public double gem;
+    public double baseGem;
     /// <summary>
     /// experimental
     /// </summary>
@@ -222,10 +222,9 @@ public class MovementControl : MonoBehaviour
     /// </summary>
     public int Coin
     {
-        // The total is stored as baseCoin plus count / 100. Rounding to two decimals before
-        // scaling keeps float drift from losing a unit, so 5000.1299 becomes 0.13 and then 13
-        // coins.
-        get { return (int)(System.Math.Round(coin - baseCoin, 2) * 100.0); }
+        // The total is stored as baseCoin plus count / 100. Rounding to the nearest whole count
+        // keeps drift from losing a unit, so 5000.1299 gives 13 coins.
+        get { return (int)System.Math.Round((coin - baseCoin) * 100, 0); }
     }
     /// <summary>
     /// قیمت هزینه ی فوران
@@ -249,7 +248,7 @@ public class MovementControl : MonoBehaviour
     /// </summary>
     public int Gem
     {
-        get { return (int)(System.Math.Round(gem - baseGem, 2) * 100.0); }
+        get { return (int)System.Math.Round((gem - baseGem) * 100, 0); }
     }
     /// <summary>
     /// افزایش مقدار سکه به اندازه ی 0.01 پس از برخورد با آنها
@@ -258,8 +257,8 @@ public class MovementControl : MonoBehaviour
     {
         // One pickup is 0.01 in stored units, which is one coin as read by Coin. The run total and
         // the level total must both move by the same amount.
-        coin += 0.01f;
-        levelCoin += 0.01f;
+        coin += 0.01;
+        levelCoin += 0.01;
         if (txtCoin != null)
         {
             txtCoin.text = Coin.ToString("###,##0");
@@ -268,6 +267,7 @@ public class MovementControl : MonoBehaviour
         // idle. rideIndex <= -1 is the only way this code marks that no ride is active.
         if (Coin >= PriceForghon
             && Forghon.CurrentState == State.Active
+            && !Forghon.InUse
             && Forghon.btn.interactable == false
             && rideIndex <= -1)
         {
@@ -275,6 +275,7 @@ public class MovementControl : MonoBehaviour
         }
         if (Coin >= PriceRideReuse
             && RideReuse.CurrentState == State.Active
+            && !RideReuse.InUse
             && RideReuse.btn.interactable == false
             && rideIndex <= -1)
         {
@@ -286,8 +287,8 @@ public class MovementControl : MonoBehaviour
     /// </summary>
     public void AddGem()
     {
-        gem += 0.01f;
-        levelGem += 0.01f;
+        gem += 0.01;
+        levelGem += 0.01;
         if (txtGem != null)
         {
             txtGem.text = Gem.ToString("###,##0");
@@ -297,7 +298,7 @@ public class MovementControl : MonoBehaviour
     /// افزایش مقدار سکه به اندازه ی فرال
     /// </summary>
     /// <param name="Amount">مقدار سکه</param>
-    public void AddCoin(float Amount)
+    public void AddCoin(double Amount)
     {
         coin += Amount;
         if (txtCoin != null)
@@ -306,6 +307,7 @@ public class MovementControl : MonoBehaviour
         }
         if (Coin >= PriceForghon
             && Forghon.CurrentState == State.Active
+            && !Forghon.InUse
             && Forghon.btn.interactable == false
             && rideIndex <= -1)
         {
@@ -313,6 +315,7 @@ public class MovementControl : MonoBehaviour
         }
         if (Coin >= PriceRideReuse
             && RideReuse.CurrentState == State.Active
+            && !RideReuse.InUse
             && RideReuse.btn.interactable == false
             && rideIndex <= -1)
         {
@@ -323,7 +326,7 @@ public class MovementControl : MonoBehaviour
     /// افزایش مقدار الماس به اندازه ی فرال
     /// </summary>
     /// <param name="Amount">مقدار سکه</param>
-    public void AddGem(float Amount)
+    public void AddGem(double Amount)
     {
         gem += Amount;
         if (txtGem != null)

@@ -145,6 +145,7 @@ public class mainEvents : MonoBehaviour {
         {
             PublicDataControl.PDC.AddGem(a.Amount);
             PublicDataControl.PDC.Save();
+            ShowCG.Instance.Refresh();
             a.Consume = true;
             a.Save();
             SaveInServer.Instance.SendDelivary(a.ID);
@@ -611,8 +612,8 @@ public class mainEvents : MonoBehaviour {
         MovementControl.Instance.ResetGemCoin();
         // Seeds the run's counters with the saved balances so coins and gems collected in play add
         // onto them.
-        MovementControl.Instance.AddCoin((float)PublicDataControl.PDC.Coin);
-        MovementControl.Instance.AddGem((float)PublicDataControl.PDC.Gem);
+        MovementControl.Instance.AddCoin(PublicDataControl.PDC.Coin);
+        MovementControl.Instance.AddGem(PublicDataControl.PDC.Gem);
 
         MovementControl.Instance.CheckVideoToRevive();
 
@@ -737,12 +738,14 @@ public class mainEvents : MonoBehaviour {
     public void Replay()
     {
         MovementControl.Instance.ResetGemCoin();
-        MovementControl.Instance.AddCoin((float)PublicDataControl.PDC.Coin);
-        MovementControl.Instance.AddGem((float)PublicDataControl.PDC.Gem);
+        MovementControl.Instance.AddCoin(PublicDataControl.PDC.Coin);
+        MovementControl.Instance.AddGem(PublicDataControl.PDC.Gem);
 
         MovementControl.Instance.CheckVideoToRevive();
-        // Restores time, which Pause set to 0, before resetting the world and the player.
+        // Restores time and the effects' volume, which Pause set to 0 and -80, before resetting the
+        // world and the player.
         Time.timeScale = 1;
+        SoundVolumeSet(0);
         EnvironmentGenerator.Instance.Reset();
         MovementControl.Instance.Replay();
         Javad.transform.position = JavadPlayerLocation;

@@ -158,6 +158,7 @@ public class MenuTests
         Assert.True(Game.IsOpen("MSGBox"));
         Assert.Contains("50", Text("txtShow"));
         Assert.Contains("Gift", Text("txtShow"));
+        Assert.Equal("90", Text("txtGem"));
         Game.Run("send MainCamera Execute showMenu");
         Assert.True(Game.WaitFor(() => Text("txtGem") == "190"));
         Assert.Contains("100", Text("txtShow"));

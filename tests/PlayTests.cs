@@ -63,6 +63,8 @@ public class PlayTests
         Hit();
         Assert.Equal(-1, Mc.rideIndex);
         Assert.False(Game.IsOpen("Shield"));
+        Mc.AddCoin();
+        Assert.False(Mc.RideReuse.ButtonInteractable);
         Ahead(Env.BonusRide, 1).GetComponent<setRide>().IndexOfRide = 3;
         Assert.True(Game.WaitFor(() => Mc.rideIndex == 3, 30));
         Assert.True(Game.IsOpen("Shield"));
@@ -195,6 +197,8 @@ public class PlayTests
         Assert.False(Game.IsOpen("Pause"));
         Assert.False(Env.Pause);
         Assert.True(Env.Meters < 2);
+        mainEvents.Instance.MasterGroup.GetFloat("SoundVolume", out float volume);
+        Assert.Equal(0, volume);
         mainEvents old = mainEvents.Instance;
         Game.Run("click btnPause");
         Game.Run("click btnHome");

@@ -95,7 +95,7 @@ public class RunTests
         Game.Restart();
         foreach (WorldType w in Env.Worlds)
             w.ChanceAtmosphericObstacle = 100;
-        Env.FactorChanceToCoinCreate = 100;
+        Env.FactorChanceToCoinCreate = Env.ChanceToBonus = Env.ChanceToGem = 100;
         GameObject parents = Env.ParentsObject;
         Game.StartRun();
         Assert.Equal(0, PlayerPrefs.GetInt("showHelp", 1));
@@ -210,6 +210,10 @@ public class RunTests
         Until(() => star == null, 10);
         Assert.Equal("100", T("txtCoinPlay"));
         Assert.Equal("41", T("txtGemPlay"));
+        MC.AddCoin(-0.44);
+        Drop(Env.Coins[0], 1);
+        Until(() => MC.LevelCoin == 2, 10);
+        Assert.Equal("57", T("txtCoinPlay"));
         Game.NoErrors();
     }
 
@@ -395,7 +399,7 @@ public class RunTests
         Assert.InRange(Env.Meters, 53, 54);
     }
 
-    // Meters counts GameSpeed x time whatever its random base, and Replay restarts it at 0.
+    // Meters counts GameSpeed x time whatever its random base, and Replay restarts it and its marks at 0.
     [Fact]
     public void Meters_FromZeroEachRun()
     {
@@ -404,10 +408,28 @@ public class RunTests
         float start = Env.Meters;
         Game.Run("frames 60");
         Assert.InRange(Env.Meters - start, 29.99f, 30.01f);
+        Until(() => T("LeftShowMeter") == "200");
         Game.Run("click btnPause");
         Game.Run("click btnReplay");
+        Env.GenerateObs = false;
         Assert.Equal(0, Env.Meters);
         Game.Run("frames 60");
         Assert.InRange(Env.Meters, 29.99f, 30.01f);
+        Until(() => T("LeftShowMeter") == "100");
+    }
+
+    // A bonus ride or a gem comes at the end of its interval with its chance out of 100.
+    [Fact]
+    public void Bonus_ChanceOutOf100()
+    {
+        Game.Menu();
+        Quiet();
+        Env.VariationBonus = Env.VariationGem = new MinMax { Minimum = 1, Maximum = 1 };
+        Env.ChanceToBonus = Env.ChanceToGem = 1;
+        Game.Run("click btnPause");
+        Game.Run("click btnReplay");
+        Env.GenerateObs = false;
+        Game.Run("frames 60");
+        Assert.InRange(Env.ParentsObject.GetComponentsInChildren<Transform>().Count(t => t.name.StartsWith("Bonus")), 0, 9);
     }
 }

@@ -68,6 +68,7 @@ public partial class WidgetTests
         Assert.Equal(Color.white, light.color);
         Assert.Equal(0, dn.NightSky.color.a);
         Assert.Equal(dn.DayFog, dn.SkyFog.color);
+        Assert.Equal(DayNightStatus.Day, dn.Status);
         Game.NoErrors();
     }
 
@@ -286,9 +287,8 @@ public partial class WidgetTests
         Assert.Equal("\uFE90\uFE92\uFE91", Fa.faConvert("ببب"));
         Assert.Equal("\uFE8F\uFEA9", Fa.faConvert("دب"));
         Assert.Equal("\uFEAA\uFE91", Fa.faConvert("بد"));
-        Assert.Equal("\uFEFB", Fa.faConvert("لا"));
-        Assert.Equal("\uFEFC\uFE91", Fa.faConvert("بلا"));
-        Assert.Equal("123 abc \uFEE1\uFEFC\uFEB3\r\n(\uFE8F)", Fa.faConvert("سلام 123 abc\r\n(ب)"));
+        Assert.Equal("\uFE8E\uFEE0\uFE91", Fa.faConvert("بلا"));
+        Assert.Equal("123 abc \uFEE1\uFE8E\uFEE0\uFEB3\r\n(\uFE8F)", Fa.faConvert("سلام 123 abc\r\n(ب)"));
     }
 
     [Fact]
@@ -296,9 +296,9 @@ public partial class WidgetTests
     {
         Rig();
         Text t = Add<Text>(Make("Text"));
-        t.rectTransform.sizeDelta = new Vector2(84, 100);
-        RTLText.CRTL(t, "کتاب مدادها دفتر");
-        Assert.Equal(Fa.faConvert("کتاب مدادها") + "\r\n" + Fa.faConvert("دفتر"), t.text);
+        t.rectTransform.sizeDelta = new Vector2(140, 100);
+        RTLText.CRTL(t, "سلام سلام سلام دوستان عزیز ما");
+        Assert.Equal(Fa.faConvert("سلام سلام سلام") + "\r\n" + Fa.faConvert("دوستان عزیز ما"), t.text);
         t.rectTransform.sizeDelta = new Vector2(400, 100);
         RTLText.CRTL(t, " کتاب مدادها دفتر ");
         Assert.Equal(Fa.faConvert("کتاب مدادها دفتر"), t.text);
