@@ -373,8 +373,13 @@ public class MenuTests
     [Fact]
     public void J24_OtherServerCalls()
     {
-        Game.Menu();
+        Game.Boot();
+        EngineHost.LoadScene("Main");
         SaveInServer server = SaveInServer.Instance;
+        bool started = false;
+        server.OnDonePublicData += (e, a, r) => started |= a == "NextMeter";
+        // The game's own start-up requests are answered before the other devices' posts below.
+        Assert.True(Game.WaitFor(() => started));
         var done = new List<bool>();
         server.OnDoneUploadProfile += e => done.Add(e.Success);
         server.OnDoneCheck += ok => done.Add(ok);
