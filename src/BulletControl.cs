@@ -8,9 +8,8 @@ public class BulletControl : MonoBehaviour {
 
     void Update()
     {
-        // Translate moves in local space by default, so the forward vector given here is read as a
-        // local direction.
-        transform.Translate(transform.forward*Speed*Time.deltaTime);
+        // Translate moves in local space by default, so the local forward axis is given here.
+        transform.Translate(Vector3.forward*Speed*Time.deltaTime);
     }
 
     public void Start()

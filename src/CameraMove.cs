@@ -15,7 +15,7 @@ public class CameraMove : MonoBehaviour
 
     public void Update()
     {
-        transform.Translate(transform.right * Speed * Time.deltaTime);
+        transform.Translate(Vector3.right * Speed * Time.deltaTime);
 
         txtSpeed.text = Speed.ToString();
         txtMeter.text = (transform.position.x - startPos.x).ToString();

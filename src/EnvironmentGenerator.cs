@@ -78,6 +78,8 @@ public class EnvironmentGenerator : MonoBehaviour
     public float FactorChanceToCoinCreate = 50;
     public float FactorChanceToComponentCreate = 50;
     private float startGameSpeed;
+    private float startBetweenCreateObs;
+    private MinMax startDistanceCoinCreate;
     // DistanceBetween
     private float lastObs;
     private float lastCoin = 0;
@@ -210,6 +212,8 @@ public class EnvironmentGenerator : MonoBehaviour
         // The initial GameSpeed is kept so Reset can restore it after the distance-based
         // speed-ups.
         startGameSpeed = GameSpeed;
+        startBetweenCreateObs = BetweenCreateObs;
+        startDistanceCoinCreate = DistanceCoinCreate;
 
         // World
         CurrentWorldIndex = 0;
@@ -363,6 +367,9 @@ public class EnvironmentGenerator : MonoBehaviour
         DayNight.Set(DayNightStatus.Day);
         baseMeters = 0;
 
+        // The spacing that SpeedUp changed goes back to the start speed's, as GameSpeed does below.
+        BetweenCreateObs = startBetweenCreateObs;
+        DistanceCoinCreate = startDistanceCoinCreate;
         bco = BetweenCreateObs + Random.Range(VariationCreateObs.Minimum, VariationCreateObs.Maximum);
         MTDN = MeterToDayNight + Random.Range(VariationDayNight.Minimum, VariationDayNight.Maximum);
 
@@ -616,10 +623,11 @@ public class EnvironmentGenerator : MonoBehaviour
             }
         }
 
-        // This needs the rounded distance to equal exactly record - 30, so one frame must land on
-        // that whole meter. The star is placed 30 m ahead of the record, and createRecord makes
-        // sure it spawns once per run.
-        if (!createRecord && ((int)System.Math.Round(Meters, 0)) == (record - 30))
+        // The star comes on the first frame at or past record - 30, so a frame that covers more
+        // than a metre does not skip it; a record under 30 m, whose point lies behind the start,
+        // gets none. The star is placed 30 m ahead of the record, and createRecord makes sure it
+        // spawns once per run.
+        if (!createRecord && record >= 30 && ((int)System.Math.Round(Meters, 0)) >= (record - 30))
         {
             GameObject tObj = (GameObject)Instantiate(StarForRecord, StarLocation.transform.position, new Quaternion());
             tObj.transform.parent = ParentsObject.transform;
@@ -730,13 +738,13 @@ public class EnvironmentGenerator : MonoBehaviour
             lastObs -= bco;
             bco = BetweenCreateObs + Random.Range(VariationCreateObs.Minimum, VariationCreateObs.Maximum);
 
-            if (!createRecord && (bco + Meters) >= (record - 2) && (bco + Meters) <= (record + 2))
+            if (!createRecord && (bco + Meters) >= (record - 30 - 2) && (bco + Meters) <= (record - 30 + 2))
             {
                 // Between 
                 bco = (record - 30) + 3 - Meters;
             }
             // ------ Coin
-            if (!createRecord && (bco + Meters) >= (record - 2) && (bco + Meters) <= (record + 2))
+            if (!createRecord && (bco + Meters) >= (record - 30 - 2) && (bco + Meters) <= (record - 30 + 2))
             {
                 // Between 
                 bco = (record - 30) + 3 - Meters;

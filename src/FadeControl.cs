@@ -154,12 +154,12 @@ public class FadeControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks the fade-out as done, so Update stops and nothing fades out from this call.
+    /// Starts the fade-out, which begins DelayVisible seconds from this call.
     /// </summary>
     public void StartFadeOut()
     {
         fadeInFinishTime = Time.timeSinceLevelLoad;
-        doneFadeOut = true;
+        doneFadeOut = false;
     }
 
     /// <summary>
@@ -170,6 +170,7 @@ public class FadeControl : MonoBehaviour
     {
         value = 0;
         done = false;
+        fadeInFinishTime = 0;
         Fade(0);
     }
 }

@@ -153,12 +153,12 @@ public class FadeIn : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets doneFadeOut, which stops Update instead of starting a fade-out.
+    /// Clears doneFadeOut, so the fade-out begins DelayVisible seconds from this call.
     /// </summary>
     public void StartFadeOut()
     {
         fadeInFinishTime = Time.timeSinceLevelLoad;
-        doneFadeOut = true;
+        doneFadeOut = false;
     }
 
     /// <summary>
@@ -168,6 +168,7 @@ public class FadeIn : MonoBehaviour
     {
         value = 0;
         done = false;
+        fadeInFinishTime = 0;
         Fade(0);
     }
 }

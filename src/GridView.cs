@@ -30,8 +30,8 @@ public class GridView : MonoBehaviour
 		if (DontShowButtenFech) {
 			this.HideFetchButton ();
 		} else {
-			FetchCaption.text = Fa.faConvert ("دریافت اطلاعات");
 			FetchCaption = FetchRecordsButton.GetComponentInChildren<Text> ();
+			FetchCaption.text = Fa.faConvert ("دریافت اطلاعات");
 		}
 	}
 

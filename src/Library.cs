@@ -23,6 +23,13 @@ public class Library
             return Mathf.Abs((from - to) / 1f);
         }
 
+        // While timeScale is 0 deltaTime is 0 too, and 1 / timeScale would make the step NaN, so
+        // nothing moves until time runs again.
+        if (Time.timeScale == 0f)
+        {
+            return 0f;
+        }
+
         // Per-frame step, always non-negative. Example: 0 to 10 over 2 seconds at deltaTime 0.02
         // and timeScale 1 gives 10 / 2 * 0.02 = 0.1. Multiplying by the inverse of timeScale
         // cancels the scaling already in deltaTime, so the step follows real time.
@@ -38,11 +45,16 @@ public class Library
     /// <returns>The interpolated value.</returns>
     public static float LerpSign(float from, float to, float duration)
     {
-        // The zero-duration branch returns the absolute distance, so its sign does not follow the
-        // main formula.
+        // A zero duration returns the whole signed distance as a single step.
         if (duration == 0f)
         {
-            return Mathf.Abs((from - to) / 1f);
+            return (from - to) / 1f;
+        }
+
+        // As in Lerp, the step is 0 while timeScale is 0.
+        if (Time.timeScale == 0f)
+        {
+            return 0f;
         }
 
         // The sign is kept and follows from minus to: the step is positive when from is greater

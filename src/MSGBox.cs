@@ -25,6 +25,7 @@ public class MSGBox : MonoBehaviour {
 			this.Initilize();
 		}
 		RTLText.CRTL(txtShow, Message);
+		this.CancelInvoke("HideAfter");
 		btnAction.gameObject.SetActive(false);
 		SceneAndWindowController.Instance.Show("MSGBox");
 	}
@@ -34,6 +35,7 @@ public class MSGBox : MonoBehaviour {
 			this.Initilize();
 		}
 		RTLText.CRTL(txtShow, Message);
+		this.CancelInvoke("HideAfter");
 		SceneAndWindowController.Instance.Lock = Lock;
 		btnAction.gameObject.SetActive(false);
 		SceneAndWindowController.Instance.Show("MSGBox");

@@ -233,7 +233,7 @@ public class MovementControl : MonoBehaviour
     {
         // priceForghon is kept in hundredths like the coin balance. The default of 1 means 100
         // coins, which makes it comparable with Coin.
-        get { return (int)(System.Math.Round(priceForghon, 2) * 100.0); }
+        get { return (int)System.Math.Round(System.Math.Round(priceForghon, 2) * 100.0); }
     }
     /// <summary>
     /// قیمت هزینه ی تعمیر خودکار مرکب های قبلی
@@ -241,7 +241,7 @@ public class MovementControl : MonoBehaviour
     public int PriceRideReuse
     {
         // With the default priceRideReuse of 5, this comes to 500 coins.
-        get { return (int)(System.Math.Round(priceRideReuse, 2) * 100.0); }
+        get { return (int)System.Math.Round(System.Math.Round(priceRideReuse, 2) * 100.0); }
     }
     /// <summary>
     /// مقدار الماس
@@ -767,10 +767,10 @@ public class MovementControl : MonoBehaviour
     {
         PlayerSoundControl.Instance.PlayDie();
         Dead = true;
-        // die counts the crashes in this run and indexes GemForDie. After one crash per entry, the
-        // run ends with no revive offer.
+        // die counts the crashes in this run, and crash n is priced GemForDie[n - 1]. After one
+        // crash per entry, the next one ends the run with no revive offer.
         die++;
-        if (die >= GemForDie.Length)
+        if (die > GemForDie.Length)
         {
             SaveAchievements();
             SetWarpup();
@@ -781,13 +781,13 @@ public class MovementControl : MonoBehaviour
         {
             CheckVideoToRevive();
             // GemForDie is in stored units, so 0.05 is shown as 5 gems.
-            txtPriceGameOver.text = System.Math.Round(GemForDie[die] * 100, 0).ToString("###");
+            txtPriceGameOver.text = System.Math.Round(GemForDie[die - 1] * 100, 0).ToString("###");
             SceneAndWindowController.Instance.Show("GameOver");
         }
         else
         {
             BtnVideo.gameObject.SetActive(false);
-            txtPriceGameOver.text = System.Math.Round(GemForDie[die] * 100, 0).ToString("###");
+            txtPriceGameOver.text = System.Math.Round(GemForDie[die - 1] * 100, 0).ToString("###");
             SceneAndWindowController.Instance.Show("GameOver");
         }
         // Pausing the generator freezes Update, and with it CheckDie, until Revive or Replay.
@@ -925,7 +925,7 @@ public class MovementControl : MonoBehaviour
     private void Resume()
     {
         // If revives are exhausted, the run is finished instead of charging.
-        if (die >= GemForDie.Length)
+        if (die > GemForDie.Length)
         {
             SaveAchievements();
             SceneAndWindowController.Instance.Back();
@@ -934,9 +934,9 @@ public class MovementControl : MonoBehaviour
             OurAdvertisingControl.ShowAgain();
             return;
         }
-        else if (gem - baseGem >= GemForDie[die])
+        else if (gem - baseGem >= GemForDie[die - 1])
         {
-            AddGem(-(float)GemForDie[die]);
+            AddGem(-(float)GemForDie[die - 1]);
             PreRevive(false);
         }
         else

@@ -19,7 +19,7 @@ public class Profile
         {
             if (!item.CanWrite)
                 continue;
-            res = res + item.GetValue(this, null).ToString() + ";";
+            res = res + Convert.ToString(item.GetValue(this, null)) + ";";
         }
         return res;
     }
@@ -94,7 +94,7 @@ public class HistoryBuy
         {
             if (!item.CanWrite)
                 continue;
-            res = res + item.GetValue(this, null).ToString() + ";";
+            res = res + Convert.ToString(item.GetValue(this, null)) + ";";
         }
         return res.Substring(0, res.Length - 1);
     }

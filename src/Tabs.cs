@@ -21,7 +21,7 @@ public class Tabs : MonoBehaviour {
         {
             if (TabButtons.Length != TabsContent.Length)
             {
-                TabButtons = new Toggle[TabsContent.Length];
+                System.Array.Resize(ref TabButtons, TabsContent.Length);
             }
 
             if (TabsContent.Length > 0 && TabsContent[ActiveIndex] != null)

@@ -1,7 +1,7 @@
 /*
  * Loads a scene asynchronously while a scrollbar and optional text report its progress. The target
  * scene comes from the static Level, which is set before this scene opens, or from LevelScene when
- * Level is blank.
+ * Level is blank. Level is cleared once the load starts, so the next loader reads its own setting.
  */
 using System.Collections;
 using UnityEngine;
@@ -34,6 +34,7 @@ public class loadScene : MonoBehaviour {
     public IEnumerator Loading()
     {
         async = Application.LoadLevelAsync(Level);
+        Level = null;
         progressBar.size = 0;
         yield return async;
     }

@@ -801,15 +801,12 @@ public class mainEvents : MonoBehaviour {
     }
 
     /// <summary>
-    /// Decides from the mixer's current volume rather than the toggle's new value, then syncs every
-    /// sound toggle. Setting isOn re-fires onValueChanged, but the mixer has already flipped by
-    /// then.
+    /// Decides from the toggle's new value, then syncs every sound toggle. Setting isOn re-fires
+    /// onValueChanged for each other toggle, which then sets the same volume again.
     /// </summary>
     public void MuteUnMuteSound(Toggle tg)
     {
-        float muteState = 0;
-        MasterGroup.GetFloat("Volume", out muteState);
-        if (muteState == 0)
+        if (!tg.isOn)
         {
             tg.isOn = false;
             MasterGroup.SetFloat("Volume", -80);

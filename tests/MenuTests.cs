@@ -113,6 +113,8 @@ public class MenuTests
         loadScene.Level = "Intro";
         EngineHost.LoadScene("Loading");
         Assert.True(Game.WaitFor(() => EngineHost.CurrentScene == "Intro", 20));
+        EngineHost.LoadScene("Loading");
+        Assert.True(Game.WaitFor(() => EngineHost.CurrentScene == "Main", 20));
         Game.NoErrors();
     }
 
@@ -144,6 +146,15 @@ public class MenuTests
             Game.Restart();
             Assert.Equal(start % 3 == 0, Game.IsOpen("SetRate"));
         }
+        EngineHost.LoadScene("Main");
+        Toggle second = new GameObject("tglSound2").AddComponent<Toggle>();
+        mainEvents me = Game.Find<mainEvents>("mainEvents");
+        me.SoundControls = new[] { me.SoundControls[0], second };
+        EngineHost.Step();
+        Game.Run("send MainCamera Execute showMenu");
+        Game.Run("toggle tglSound");
+        Assert.True(Game.Find<Toggle>("tglSound").isOn && second.isOn);
+        Assert.True(mainEvents.Instance.MasterGroup.GetFloat("Volume", out volume) && volume == 0);
         Game.NoErrors();
     }
 
@@ -215,9 +226,11 @@ public class MenuTests
             Post("p" + i, i * 100 + ";" + i * 10 + ";" + i * 1000, "InsertScore");
         Post(SystemInfo.deviceUniqueIdentifier, "650;65;6500", "InsertScore");
         GridView top = Game.Find<GridView>("GVScore"), mine = Game.Find<GridView>("GVCurrentUserScore");
+        top.FetchCaption = null;
         Game.Run("click btnScore");
         Assert.True(Game.IsOpen("Score"));
         Assert.True(Game.WaitFor(() => top.CountRecords == 10 && mine.CountRecords == 5));
+        Assert.Equal(Fa.faConvert("دریافت اطلاعات"), top.FetchCaption.text);
         Assert.Equal(new[] { 7 }, Highlighted(top));
         Assert.Equal(new[] { 3 }, Highlighted(mine));
         Assert.Equal("1200", top.ScrollContent.transform.GetChild(1).GetComponent<rowControl>().texts[2].text);

@@ -225,15 +225,15 @@ public class RunTests
         int banners = Count("createAdView");
         Crash();
         Assert.True(Game.IsOpen("GameOver"));
-        Assert.Equal("5", T("txtPriceGameOver"));
+        Assert.Equal("2", T("txtPriceGameOver"));
         Game.Run("click btnResume");
         Assert.False(Game.IsOpen("GameOver"));
-        Assert.Equal("35", T("txtGemPlay"));
-        Assert.Equal(35, PublicDataControl.PDC.GetGemReal());
+        Assert.Equal("38", T("txtGemPlay"));
+        Assert.Equal(38, PublicDataControl.PDC.GetGemReal());
         Revive();
         Game.Run("seconds 1");
         Crash();
-        Assert.Equal("10", T("txtPriceGameOver"));
+        Assert.Equal("5", T("txtPriceGameOver"));
         Game.Run("seconds 4.9");
         Assert.False(Game.IsOpen("GameFinish"));
         Game.Run("seconds 0.2");
@@ -293,14 +293,14 @@ public class RunTests
         Assert.Equal(printed, Game.Printed.Count);
     }
 
-    // The price is GemForDie[crashes], the video is hidden on the 3rd crash, the 4th ends the run.
+    // The price is GemForDie[crashes - 1], from the first entry; the video is hidden from the 3rd crash; the one after the last entry ends the run.
     [Fact]
     public void Revive_PriceRisesThenRunsOut()
     {
         Game.Menu();
         Quiet();
-        string[] prices = { "5", "10", "20" };
-        for (int die = 0; die < 3; die++)
+        string[] prices = { "2", "5", "10", "20" };
+        for (int die = 0; die < 4; die++)
         {
             Crash();
             Assert.Equal(prices[die], T("txtPriceGameOver"));
@@ -308,11 +308,11 @@ public class RunTests
             Game.Run("click btnResume");
             Revive();
         }
-        Assert.Equal("5", T("txtGemPlay"));
+        Assert.Equal("3", T("txtGemPlay"));
         Crash();
         Assert.True(Game.IsOpen("GameFinish"));
         Assert.False(Game.IsOpen("GameOver"));
-        Assert.Equal(5, PublicDataControl.PDC.GetGemReal());
+        Assert.Equal(3, PublicDataControl.PDC.GetGemReal());
         Game.NoErrors();
     }
 
@@ -321,17 +321,17 @@ public class RunTests
     public void Revive_TooFewGemsOrClose_EndsRun()
     {
         Game.Menu();
-        PublicDataControl.PDC.Gem = 0.04;
+        PublicDataControl.PDC.Gem = 0.01;
         Quiet();
         Crash();
         Game.Run("click btnResume");
         Assert.True(Game.IsOpen("GameFinish"));
         Assert.False(Game.IsOpen("GameOver") || Game.Find("ReviveCounter").activeSelf);
-        Assert.Equal("4", T("txtGemPlay"));
+        Assert.Equal("1", T("txtGemPlay"));
         Game.Run("click btnReplay");
         Env.GenerateObs = false;
         Crash();
-        Assert.Equal("5", T("txtPriceGameOver"));
+        Assert.Equal("2", T("txtPriceGameOver"));
         Game.Run("click btnCloseGameOver");
         Assert.True(Game.IsOpen("GameFinish"));
         Assert.False(Game.IsOpen("GameOver"));
@@ -378,7 +378,7 @@ public class RunTests
         Assert.Equal(45, Env.BetweenCreateObs);
     }
 
-    // The star comes at record - 30 and the first obstacle is moved 3 m past it.
+    // The star comes at record - 30, also when a frame covers more than a metre, and the first obstacle is moved 3 m past it.
     [Fact]
     public void RecordStar_KeepsObstaclesOutOfItsWindow()
     {
@@ -397,6 +397,12 @@ public class RunTests
         Assert.Equal(0, Env.ObstaclesLocation.transform.childCount);
         Until(() => Env.ObstaclesLocation.transform.childCount > 0);
         Assert.InRange(Env.Meters, 53, 54);
+
+        Game.Restart();
+        Go();
+        Env.GameSpeed = 180;
+        Until(() => Child(Env.ParentsObject, "Star"), 60);
+        Assert.InRange(Env.Meters, 50, 53);
     }
 
     // Meters counts GameSpeed x time whatever its random base, and Replay restarts it and its marks at 0.

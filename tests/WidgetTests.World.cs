@@ -99,6 +99,13 @@ public partial class WidgetTests
         Assert.True(passing != null && wreck != null);
         Assert.False(wreck.GetComponent<BoxCollider>().enabled);
         Assert.True(passing.transform.position.z > 6);
+
+        Assert.Equal(29, Obstacle(29).GetComponent<ObstaclesControl>().Health);
+        GameObject side = Bullet();
+        side.transform.position = new Vector3(-3, 0, 3);
+        side.transform.rotation = Quaternion.Euler(0, 90, 0);
+        EngineHost.RunSeconds(0.5f);
+        Assert.True(side == null);
         Game.NoErrors();
     }
 
@@ -249,6 +256,12 @@ public partial class WidgetTests
         var buy = new HistoryBuy();
         buy.Relaod();
         Assert.Equal("gem1,gem2;True", buy.ToString());
+        new Profile { SendToServer = true }.Save();
+        profile.Relaod();
+        Assert.Equal(";;True;", profile.ToString());
+        new HistoryBuy().Save();
+        buy.Relaod();
+        Assert.Equal(";False", buy.ToString());
         var award = new Award();
         award.Relaod();
         Assert.Equal("3;50;True;هدیه;", award.ToString());
@@ -269,7 +282,9 @@ public partial class WidgetTests
         Time.timeScale = 0.5f;
         Assert.Equal(0.25f, Library.Lerp(25, 10, 1), 4);
         Assert.Equal(-0.25f, Library.LerpSign(10, 25, 1), 4);
+        Assert.Equal(-15, Library.LerpSign(10, 25, 0));
         Time.timeScale = 0;
+        Assert.Equal(0, Library.LerpSign(10, 25, 1));
         Assert.Equal(0.5f / 60, Library.LerpWithoutTimeScale(0, 1, 2), 5);
         Assert.Equal(25, Library.Percent(30f, 120f));
         Assert.Equal(0, Library.Percent(5f, 0f));

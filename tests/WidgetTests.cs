@@ -240,7 +240,7 @@ public partial class WidgetTests
         Game.NoErrors();
     }
 
-    /// <summary>FadeControl fades in after its delay, stays, fades out, reporting both; FadeOut fades from full and holds while time is stopped.</summary>
+    /// <summary>FadeControl fades in after its delay, stays, fades out, reporting both; it and FadeOut hold while time is stopped.</summary>
     [Fact]
     public void Fades_InThenOut()
     {
@@ -270,6 +270,9 @@ public partial class WidgetTests
         Time.timeScale = 1;
         EngineHost.RunSeconds(1);
         Assert.InRange(image.color.a, 0.85f, 0.95f);
+        Time.timeScale = 0;
+        EngineHost.Step(10);
+        Time.timeScale = 1;
         Assert.Equal(new[] { FadeType.FadeOut }, seen);
         Assert.InRange(text.color.a, -0.02f, 0.02f);
         EngineHost.RunSeconds(1.6f);
@@ -278,6 +281,30 @@ public partial class WidgetTests
         EngineHost.RunSeconds(0.6f);
         Assert.Equal(new[] { FadeType.FadeOut, FadeType.FadeIn, FadeType.FadeOut }, seen);
         Assert.InRange(image.color.a, -0.02f, 0.02f);
+    }
+
+    /// <summary>FadeControl and FadeIn: StartFadeOut fades a shown element out after DelayVisible; one disabled before that fades in again first.</summary>
+    [Fact]
+    public void Fades_StartFadeOutAndReenable()
+    {
+        Rig();
+        foreach (dynamic fade in new MonoBehaviour[] { Add<FadeControl>(Off("FadeControl")), Add<FadeIn>(Off("FadeIn")) })
+        {
+            fade.FadeDuartion = 1f;
+            fade.DelayVisible = 0.2f;
+            GameObject go = fade.gameObject;
+            Image image = Add<Image>(Make("Image", go));
+            go.SetActive(true);
+            EngineHost.RunSeconds(1.1f);
+            Assert.InRange(image.color.a, 0.95f, 1f);
+            fade.StartFadeOut();
+            go.SetActive(false);
+            go.SetActive(true);
+            EngineHost.RunSeconds(0.6f);
+            Assert.InRange(image.color.a, 0.5f, 0.7f);
+            EngineHost.RunSeconds(2);
+            Assert.InRange(image.color.a, -0.02f, 0.02f);
+        }
     }
 
     [Fact]

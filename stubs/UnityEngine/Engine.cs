@@ -290,6 +290,8 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = time + delay, Rate = rate });
         }
 
+        internal static void RemoveInvokes(MonoBehaviour owner, string method) => invokes.RemoveAll(i => i.Owner == owner && i.Method == method);
+
         internal static void RunInvokes()
         {
             foreach (InvokeEntry i in invokes.ToArray())

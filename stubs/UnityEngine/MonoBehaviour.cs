@@ -23,6 +23,9 @@ namespace UnityEngine
         /// <summary>Calls the named method after time seconds, then every repeatRate seconds, until the object is destroyed.</summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
 
+        /// <summary>Drops this behaviour's pending Invokes of the named method.</summary>
+        public void CancelInvoke(string methodName) => Engine.RemoveInvokes(this, methodName);
+
         /// <summary>Runs the routine to its first yield now; it goes on in later frames while the object is active.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
     }
