@@ -19,7 +19,7 @@ public class BaseRideControl : MonoBehaviour
     {
         get
         {
-            return (int)Math.Round((Math.Round((health - baseHealth), 2)) * 100);
+            return (int)Math.Round((health - baseHealth) * 100.0, 0);
         }
     }
     public bool ReShield;

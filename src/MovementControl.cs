@@ -233,7 +233,7 @@ public class MovementControl : MonoBehaviour
     {
         // priceForghon is kept in hundredths like the coin balance. The default of 1 means 100
         // coins, which makes it comparable with Coin.
-        get { return (int)System.Math.Round(System.Math.Round(priceForghon, 2) * 100.0); }
+        get { return (int)System.Math.Round(priceForghon * 100, 0); }
     }
     /// <summary>
     /// قیمت هزینه ی تعمیر خودکار مرکب های قبلی
@@ -241,7 +241,7 @@ public class MovementControl : MonoBehaviour
     public int PriceRideReuse
     {
         // With the default priceRideReuse of 5, this comes to 500 coins.
-        get { return (int)System.Math.Round(System.Math.Round(priceRideReuse, 2) * 100.0); }
+        get { return (int)System.Math.Round(priceRideReuse * 100, 0); }
     }
     /// <summary>
     /// مقدار الماس
@@ -936,7 +936,7 @@ public class MovementControl : MonoBehaviour
         }
         else if (gem - baseGem >= GemForDie[die - 1])
         {
-            AddGem(-(float)GemForDie[die - 1]);
+            AddGem(-GemForDie[die - 1]);
             PreRevive(false);
         }
         else

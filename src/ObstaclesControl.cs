@@ -32,9 +32,9 @@ public class ObstaclesControl : MonoBehaviour
     {
         get
         {
-            // Rounding to two decimals first means one 0.01 step always reads as exactly one hit, and
-            // rounding the product keeps 0.29 * 100 = 28.999... from truncating to 28.
-            return (int)Math.Round(Math.Round(health - baseHealth, 2) * 100.0);
+            // Rounding to the nearest whole hit means one 0.01 step always reads as exactly one hit,
+            // and 0.29 * 100 = 28.999... reads as 29, not 28.
+            return (int)Math.Round((health - baseHealth) * 100.0, 0);
         }
     }
     public void DecHealth()
