@@ -56,7 +56,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J1_Intro()
+    public void Intro()
     {
         Game.Boot();
         Image logo = Game.Find<Image>("Logo");
@@ -87,7 +87,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_LoadingScreen()
+    public void LoadingScreen()
     {
         Game.Boot();
         Text text = null;
@@ -119,7 +119,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_MainMenuStartUp()
+    public void MainMenuStartUp()
     {
         Game.Boot();
         EngineHost.LoadScene("Main");
@@ -159,7 +159,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_Awards()
+    public void Awards()
     {
         Game.Boot();
         new Award { ID = 7, Amount = 50, Desc = "Gift" }.Save();
@@ -181,7 +181,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_ScoreUploadAndNextRecord()
+    public void ScoreUploadAndNextRecord()
     {
         Game.Menu();
         Post("rival", "رضا;", "Profile");
@@ -205,7 +205,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_GemPurchaseHistorySent()
+    public void GemPurchaseHistorySent()
     {
         Game.Boot();
         new HistoryBuy { History = "JRPack01|80|t1||", SendToServer = false }.Save();
@@ -219,7 +219,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J16_Leaderboards()
+    public void Leaderboards()
     {
         Game.Menu();
         for (int i = 1; i <= 12; i++)
@@ -282,7 +282,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J17_GemsToCoins()
+    public void GemsToCoins()
     {
         Game.Menu();
         PublicDataControl.PDC.Gem = 3;
@@ -305,7 +305,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J18_BuyGemPacks()
+    public void BuyGemPacks()
     {
         Game.Menu();
         Game.Run("click btnGemShop");
@@ -330,7 +330,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J21_RatePrompt()
+    public void RatePrompt()
     {
         Game.Menu();
         Game.Restart();
@@ -352,7 +352,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J23_CurrencyHeader()
+    public void CurrencyHeader()
     {
         Game.Menu();
         Game.Run("click btnCoinShop");
@@ -384,7 +384,7 @@ public class MenuTests
 
     /// <summary>As the code does: Profile.SendToServer is false after the server took it and true after an error.</summary>
     [Fact]
-    public void J24_OtherServerCalls()
+    public void OtherServerCalls()
     {
         Game.Boot();
         EngineHost.LoadScene("Main");

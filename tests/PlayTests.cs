@@ -36,7 +36,7 @@ public class PlayTests
     static string Text(string name) => Game.Find<Text>(name).text;
 
     [Fact]
-    public void J12_Rides()
+    public void Rides()
     {
         Game.Boot();
         var inUse = new RideInformation { Name = "Ride0" };
@@ -130,7 +130,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J13_Boss()
+    public void Boss()
     {
         Game.Menu();
         Game.StartRun();
@@ -169,7 +169,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J14_PauseContinueReplayHomeBackKey()
+    public void PauseContinueReplayHomeBackKey()
     {
         Game.Menu();
         QuietRun();
@@ -221,7 +221,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J15_RideShop()
+    public void RideShop()
     {
         Game.Menu();
         Game.Run("click btnShowRides");
@@ -266,7 +266,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J22_MessageBox()
+    public void MessageBox()
     {
         Game.Menu();
         MSGBox box = MSGBox.Instance;

@@ -61,7 +61,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J7_StartRun()
+    public void StartRun()
     {
         Game.Menu();
         foreach (string c in new[] { "click btnShowRides", "send MainCamera Execute showRides", "click btnBuy", "toggle tglUse", "click btnHideRides", "send MainCamera Execute showMenu" })
@@ -85,7 +85,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J8_World()
+    public void World()
     {
         Game.Boot();
         var h = new History();
@@ -133,7 +133,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J9_Jump()
+    public void Jump()
     {
         Game.Menu();
         Quiet();
@@ -188,7 +188,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J10_PickUps()
+    public void PickUps()
     {
         Game.Menu();
         PublicDataControl.PDC.Coin = 0.99;
@@ -218,7 +218,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J11_CrashAndRevive()
+    public void CrashAndRevive()
     {
         Game.Menu();
         Quiet();
@@ -254,7 +254,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J19_RewardedVideo()
+    public void RewardedVideo()
     {
         Game.Menu();
         Assert.True(Game.Find<Button>("btnPlayFreeCoin").interactable);
@@ -278,7 +278,7 @@ public class RunTests
     }
 
     [Fact]
-    public void J20_BannerAd()
+    public void BannerAd()
     {
         const string call = "AndroidJavaClass ir.adad.AdadUnityPlugin.createAdView(currentActivity, ";
         Game.Menu();

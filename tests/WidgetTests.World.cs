@@ -7,7 +7,7 @@ using static Scenes;
 public partial class WidgetTests
 {
     [Fact]
-    public void J28_MoversAndCleaners()
+    public void MoversAndCleaners()
     {
         Game.Menu();
         Game.StartRun();
@@ -79,7 +79,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J29_BulletsAndObstacleHealth()
+    public void BulletsAndObstacleHealth()
     {
         Rig();
         GameObject rock = Obstacle(2);
@@ -133,7 +133,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J30_TrackBuilder()
+    public void TrackBuilder()
     {
         Rig();
         GameObject prefabs = Off("Prefabs");
@@ -162,7 +162,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J31_AnimatorParameterOnStateExit()
+    public void AnimatorParameterOnStateExit()
     {
         Rig();
         Animator anim = Add<Animator>(Make("Deer"));
@@ -218,7 +218,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J32_SavedRecords()
+    public void SavedRecords()
     {
         Game.Menu();
         PublicDataControl pdc = PublicDataControl.PDC;
@@ -274,7 +274,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J33_LibraryHelpers()
+    public void LibraryHelpers()
     {
         Rig();
         Assert.Equal(0.25f, Library.Lerp(10, 25, 1), 4);

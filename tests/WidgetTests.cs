@@ -37,7 +37,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J25_DayNightAndFog()
+    public void DayNightAndFog()
     {
         DayNightControl dn = HoldWorld();
         Light light = dn.L;
@@ -107,7 +107,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J26_UIWidgets()
+    public void UIWidgets()
     {
         Game.Boot();
         Image logo = Game.Find<Image>("Logo");
@@ -332,7 +332,7 @@ public partial class WidgetTests
     }
 
     [Fact]
-    public void J27_FPSCounters()
+    public void FPSCounters()
     {
         Game.Menu();
         Game.Run("seconds 2");
