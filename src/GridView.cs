@@ -61,7 +61,7 @@ public class GridView : MonoBehaviour
 		rt.sizeDelta = new Vector2 (rt.rect.width, (CountRecords) * rowHeight+firstHeightSize);
 		try {
 			GameObject newObj = (GameObject)Instantiate (RowTemplate);
-			if (DifferentStyleRow && DifferentStyleRow) {
+			if (DifferentStyleRow) {
 				Image im = newObj.GetComponent<Image> ();
 				if (CountRecords % 2 == 0) {
 					im.color = EvenRow;
@@ -213,10 +213,10 @@ public class GridView : MonoBehaviour
 
 	public void HideFetchButton ()
 	{
-		float firstHeightSize = ScrollContent.GetComponent<RectTransform> ().rect.height;
+		float currentHeight = ScrollContent.GetComponent<RectTransform> ().rect.height;
 		FetchRecordsButton.gameObject.SetActive (false);
 		RectTransform rt = ScrollContent.GetComponent<RectTransform> ();
-		rt.sizeDelta = new Vector2 (rt.rect.width, firstHeightSize - this.firstHeightSize);
+		rt.sizeDelta = new Vector2 (rt.rect.width, currentHeight - firstHeightSize);
 	}
 	public void ShowMessage(string Message) {
 		txtMessage.text = Fa.faConvert(Message);

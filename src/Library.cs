@@ -294,9 +294,9 @@ public class Library
     {
         // Only whole seconds count, since the cast truncates toward zero. The first field holds
         // minutes and does not wrap into hours. Example: 125.7 gives "02:05".
-        int hour = Mathf.FloorToInt((int)second / 60);
-        int minute = (int)second % 60;
-        return string.Format("{0:00}:{1:00}", hour, minute);
+        int minutes = Mathf.FloorToInt((int)second / 60);
+        int seconds = (int)second % 60;
+        return string.Format("{0:00}:{1:00}", minutes, seconds);
     }
 
     /// <summary>
@@ -306,9 +306,9 @@ public class Library
     /// <returns>A string representing the converted time in the format "MM:SS".</returns>
     public static string SecondToHourFormat(double second)
     {
-        int hour = Mathf.FloorToInt((int)second / 60);
-        int minute = (int)second % 60;
-        return string.Format("{0:00}:{1:00}", hour, minute);
+        int minutes = Mathf.FloorToInt((int)second / 60);
+        int seconds = (int)second % 60;
+        return string.Format("{0:00}:{1:00}", minutes, seconds);
     }
     #endregion
 

@@ -118,7 +118,7 @@ public class SetParameterAfterExitState : StateMachineBehaviour
                 case TypeParameters.Float:
                     // The int overload of Random.Range excludes MaxValue, so Float gets a whole
                     // number: MinValue 0 and MaxValue 3 yield 0, 1 or 2.
-                    animator.SetFloat(NameParameter, (float)UnityEngine.Random.Range(this.MinValue, this.MaxValue));
+                    animator.SetFloat(NameParameter, UnityEngine.Random.Range(this.MinValue, this.MaxValue));
                     break;
                 case TypeParameters.Bool:
                     // Range(0, 2) yields 0 or 1, mapped to false or true.

@@ -49,9 +49,9 @@ public class ShowCG : MonoBehaviour
         // Reload, because the displayed values depend on it.
         if (PublicDataControl.PDC == null)
         {
-            PublicDataControl t = new PublicDataControl();
-            t.CurrentScale = CurrentScale;
-            t.Reload();
+            PublicDataControl pdc = new PublicDataControl();
+            pdc.CurrentScale = CurrentScale;
+            pdc.Reload();
         }
 
         // Shown at the current scale. The format adds group separators and shows 0 when the

@@ -26,8 +26,7 @@ namespace Exploder {
             {
                 // display two fractional digits (f2 format)
                 float fps = accum / frames;
-                string format = string.Format("{0:F2} FPS", fps);
-                txt.text = format;
+                txt.text = string.Format("{0:F2} FPS", fps);
 
                 timeleft = updateInterval;
                 accum = 0.0f;
