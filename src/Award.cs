@@ -82,8 +82,7 @@ public class Award {
 		// the same order here as in ToString. A ';' inside Desc would shift every later field.
 		string[] tempcon = temp.Split(new char[]{';'});
 		PropertyInfo[] pros = this.GetType().GetProperties();
-		var count = pros.Length;
-		for(int i=0;i<count;i++){
+		for(int i=0;i<pros.Length;i++){
 			switch (pros[i].PropertyType.FullName) {
 			case "System.Boolean":
 				pros[i].SetValue(this,Boolean.Parse(tempcon[i]),null);

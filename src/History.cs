@@ -121,7 +121,7 @@ public class History
                     properties[i].SetValue(this, float.Parse(st[i]), null);
                     break;
                 case "System.String":
-                    properties[i].SetValue(this, st[i].ToString(), null);
+                    properties[i].SetValue(this, st[i], null);
                     break;
                 default:
                     break;

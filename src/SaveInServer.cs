@@ -82,8 +82,8 @@ public class SaveInServer : MonoBehaviour
         hisBu.Relaod();
         if(PublicDataControl.PDC==null)
         {
-            PublicDataControl pdd=new PublicDataControl();
-            pdd.Reload();
+            PublicDataControl pdc=new PublicDataControl();
+            pdc.Reload();
         }
         string serial = hisBu.ToString()+";;;"+PublicDataControl.PDC.GetGemReal().ToString() ;
         StartCoroutine(SendDataHistoryBuy(serial, PassForSite, UnityEngine.SystemInfo.deviceUniqueIdentifier + ";" + CurrentGame.Version, "HistoryBuy"));

@@ -44,7 +44,7 @@ public class loadScene : MonoBehaviour {
         if (progressBar.size > async.progress)
             return;
         if (progressText != null)
-            progressText.text = (((int)(async.progress * 100))).ToString() + " % "; ;
+            progressText.text = (((int)(async.progress * 100))).ToString() + " % ";
         progressBar.size = async.progress;
     }
 }

@@ -185,20 +185,19 @@ public class mainEvents : MonoBehaviour {
         tbScore.OnChangedTabIndex += new Tabs.ChangeTabIndex(TbScore_OnChangedTabIndex);
         
         
-        bool muteState = false;
         // PlayerPrefs "Sound" is 1 for on and 0 for off, defaulting to on. A toggle being on means
         // sound is on.
-        muteState = Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
+        bool soundOn = Convert.ToBoolean(PlayerPrefs.GetInt("Sound", 1));
         foreach (Toggle item in SoundControls)
         {
-            item.isOn = muteState;
+            item.isOn = soundOn;
             // The lambda captures item, the toggle that changed, since foreach variables are per
             // iteration in current C#.
             item.onValueChanged.AddListener(delegate (bool v) { MuteUnMuteSound(item); });
         }
         // 0 dB is full master volume and -80 dB is effectively silent, the values MuteUnMuteSound
         // tests.
-        if(muteState)
+        if(soundOn)
             MasterGroup.SetFloat("Volume", 0);
         else
             MasterGroup.SetFloat("Volume", -80);
@@ -238,8 +237,8 @@ public class mainEvents : MonoBehaviour {
 
 
         // Tab index maps to the action name by position; NewIndex outside 0..2 throws.
-        string[] action1 = new string[] { "Score", "BestMeter", "TotalMeter" };
-        GetRecords(action1[NewIndex]);
+        string[] tabActions = new string[] { "Score", "BestMeter", "TotalMeter" };
+        GetRecords(tabActions[NewIndex]);
     }
 
     public void ShowScore()
@@ -254,8 +253,8 @@ public class mainEvents : MonoBehaviour {
         SceneAndWindowController.Instance.Show("Score");
 
 
-        string[] action1 = new string[] { "Score", "BestMeter", "TotalMeter" };
-        GetRecords(action1[tbScore.ActiveIndex]);
+        string[] tabActions = new string[] { "Score", "BestMeter", "TotalMeter" };
+        GetRecords(tabActions[tbScore.ActiveIndex]);
 
     }
 
