@@ -671,14 +671,14 @@ public class MovementControl : MonoBehaviour
                 {
                     brc.DecHealth();
                 }
-                ObstaclesControl particle = hitRide.collider.gameObject.GetComponent<ObstaclesControl>();
+                ObstaclesControl obstacle = hitRide.collider.gameObject.GetComponent<ObstaclesControl>();
                 Instantiate(ObsParticle, Player.transform.position + new Vector3(0.5f + distanceRay, 0.5f, 0), ObsParticle.transform.rotation);
                 Library.PlaySoundAtPoint(Player.transform.position, SoundChannel, ObsSound);
                 // The collider is disabled before Destroy, which only takes effect at the end of
                 // the frame. This stops the same obstacle being hit again this frame by the second
                 // ray.
                 hitRide.collider.enabled = false;
-                Destroy(particle.gameObject);
+                Destroy(obstacle.gameObject);
                 if (brc.Health <= 0)
                 {
                     ReleaseRide();
@@ -695,10 +695,10 @@ public class MovementControl : MonoBehaviour
                 {
                     brc.DecHealth();
                 }
-                ObstaclesControl particle = hitRide.collider.gameObject.GetComponent<ObstaclesControl>();
+                ObstaclesControl obstacle = hitRide.collider.gameObject.GetComponent<ObstaclesControl>();
                 Instantiate(ObsParticle, Player.transform.position + new Vector3(0.5f + distanceRay, 0.5f, 0), ObsParticle.transform.rotation);
                 Library.PlaySoundAtPoint(Player.transform.position, SoundChannel, ObsSound);
-                Destroy(particle.gameObject);
+                Destroy(obstacle.gameObject);
                 if (brc.Health <= 0)
                 {
                     ReleaseRide();
@@ -709,27 +709,27 @@ public class MovementControl : MonoBehaviour
         else
         {
             //contorl ray in body's player
-            Ray ray0 = new Ray(Player.transform.position + new Vector3(0, 0.2f, 0), Player.transform.forward);
-            RaycastHit hit0;
-            Physics.Raycast(ray0, out hit0);
+            Ray rayPlayer = new Ray(Player.transform.position + new Vector3(0, 0.2f, 0), Player.transform.forward);
+            RaycastHit hitPlayer;
+            Physics.Raycast(rayPlayer, out hitPlayer);
             // On foot, any obstacle within 0.5 ends the run. The obstacle is destroyed so that it
             // is not still in front of the player after a revive.
-            if (hit0.collider != null && hit0.collider.CompareTag("Obstacle") && hit0.distance < 0.5f)
+            if (hitPlayer.collider != null && hitPlayer.collider.CompareTag("Obstacle") && hitPlayer.distance < 0.5f)
             {
                 Instantiate(ObsParticle, Player.transform.position + new Vector3(0.5f, 0.5f, 0), ObsParticle.transform.rotation);
                 Library.PlaySoundAtPoint(Player.transform.position, SoundChannel, ObsSound);
-                Destroy(hit0.collider.gameObject);
+                Destroy(hitPlayer.collider.gameObject);
                 dead();// die function call 
                 return;
             }
             //contorl ray in head's player
-            ray0 = new Ray(headRay.transform.position, Player.transform.forward);
-            Physics.Raycast(ray0, out hit0);
-            if (hit0.collider != null && hit0.collider.CompareTag("Obstacle") && hit0.distance < 0.5f)
+            rayPlayer = new Ray(headRay.transform.position, Player.transform.forward);
+            Physics.Raycast(rayPlayer, out hitPlayer);
+            if (hitPlayer.collider != null && hitPlayer.collider.CompareTag("Obstacle") && hitPlayer.distance < 0.5f)
             {
                 Instantiate(ObsParticle, Player.transform.position + new Vector3(0.5f, 0.5f, 0), ObsParticle.transform.rotation);
                 Library.PlaySoundAtPoint(Player.transform.position, SoundChannel, ObsSound);
-                Destroy(hit0.collider.gameObject);
+                Destroy(hitPlayer.collider.gameObject);
                 dead();// die function call 
                 return;
             }
@@ -746,11 +746,11 @@ public class MovementControl : MonoBehaviour
         if (rideIndex >= 0)
         {
             brc.DecHealth();
-            ObstaclesControl particle = Col.GetComponent<ObstaclesControl>();
+            ObstaclesControl obstacle = Col.GetComponent<ObstaclesControl>();
             Instantiate(ObsParticle, Player.transform.position + new Vector3(0.5f, 0.5f, 0), ObsParticle.transform.rotation);
             Library.PlaySoundAtPoint(Player.transform.position, SoundChannel, ObsSound);
             // This disables the obstacle's colliders, so it cannot register a second hit.
-            particle.Destroy();
+            obstacle.Destroy();
             if (brc.Health <= 0)
             {
                 ReleaseRide();
