@@ -11,17 +11,17 @@ public class BossShooter : MonoBehaviour
 {
     public bool Active;
     public static BossShooter Instance;
-    private float preiod;
+    private float lastThrowTime;
     public float Preiod;
     public float DelayToThrow = 0.4f;
     public GameObject[] ObsLoc1;
     public GameObject[] ObsLoc2;
     public GameObject Location1;
     public GameObject Location2;
-    private GameObject tmp;
-    private GameObject tmp2;
-    private Rigidbody rgTmp;
-    private Rigidbody rgTmp2;
+    private GameObject obstacle1;
+    private GameObject obstacle2;
+    private Rigidbody body1;
+    private Rigidbody body2;
     public float ForceZamin = 8;
     public float ForceAsemon = 25;
 
@@ -41,8 +41,8 @@ public class BossShooter : MonoBehaviour
 
     public void Revive()
     {
-        // Resetting preiod makes the first throw after revival wait a full Preiod.
-        preiod = Time.timeSinceLevelLoad;
+        // Resetting lastThrowTime makes the first throw after revival wait a full Preiod.
+        lastThrowTime = Time.timeSinceLevelLoad;
         Active = true;
 
         if (InnerAnim != null)
@@ -63,29 +63,29 @@ public class BossShooter : MonoBehaviour
 
             return;
         }
-        if (preiod + Preiod <= Time.timeSinceLevelLoad)
+        if (lastThrowTime + Preiod <= Time.timeSinceLevelLoad)
         {
-            preiod = Time.timeSinceLevelLoad;
+            lastThrowTime = Time.timeSinceLevelLoad;
             // Random.Range with ints excludes the upper bound, so loc is 1 or 2 with equal chance
             // and the default case is never reached.
             loc = Random.Range(1, 3);
             switch (loc)
             {
                 case 1:
-                    tmp = (GameObject)Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation);
-                    rgTmp = tmp.GetComponent<Rigidbody>();
+                    obstacle1 = (GameObject)Instantiate(ObsLoc1[Random.Range(0, ObsLoc1.Length)], Location1.transform.position, Location1.transform.rotation);
+                    body1 = obstacle1.GetComponent<Rigidbody>();
 
-                    // Invoke reads tmp and rgTmp when it fires, so Preiod must stay longer than
+                    // Invoke reads obstacle1 and body1 when it fires, so Preiod must stay longer than
                     // DelayToThrow or a newer spawn replaces the obstacle still waiting to be
                     // thrown.
                     Invoke("AddForce", DelayToThrow);
                     break;
                 case 2:
-                    tmp2 = (GameObject)Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation);
-                    rgTmp2 = tmp2.GetComponent<Rigidbody>();
+                    obstacle2 = (GameObject)Instantiate(ObsLoc2[Random.Range(0, ObsLoc2.Length)], Location2.transform.position, Location2.transform.rotation);
+                    body2 = obstacle2.GetComponent<Rigidbody>();
                     // Gravity stays off until AddForce2 runs, so this obstacle hangs at Location2
                     // during the delay.
-                    rgTmp2.useGravity = false;
+                    body2.useGravity = false;
                     Invoke("AddForce2", DelayToThrow);
                     break;
                 default:
@@ -97,13 +97,13 @@ public class BossShooter : MonoBehaviour
 
     private void AddForce()
     {
-        rgTmp.AddForce(tmp.transform.forward * ForceZamin, ForceMode.Impulse);
+        body1.AddForce(obstacle1.transform.forward * ForceZamin, ForceMode.Impulse);
     }
 
     private void AddForce2()
     {
-        rgTmp2.useGravity = true;
-        rgTmp2.AddForce(tmp2.transform.forward * ForceAsemon, ForceMode.Impulse);
+        body2.useGravity = true;
+        body2.AddForce(obstacle2.transform.forward * ForceAsemon, ForceMode.Impulse);
     }
 
     public void SetActiveTrue()

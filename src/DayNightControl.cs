@@ -34,13 +34,13 @@ public class DayNightControl : MonoBehaviour
     public bool change;
     public float changeDuration;
     /// <summary>
-    /// Total seconds of the fog change; tmpDurationFog counts the elapsed time, and Update passes
+    /// Total seconds of the fog change; elapsedFog counts the elapsed time, and Update passes
     /// the time left to Library.Lerp.
     /// </summary>
     private float durationFog;
     private bool changeFogColor;
     private Color newFogColor;
-    private float tmpDurationFog;
+    private float elapsedFog;
     float startFog;
     float endFog;
     /// <summary>
@@ -61,7 +61,7 @@ public class DayNightControl : MonoBehaviour
     {
         startFog = Start;
         endFog = End;
-        tmpDurationFog = 0;
+        elapsedFog = 0;
         durationFog = Duration;
         if (Status == DayNightStatus.Day)
         {
@@ -96,10 +96,10 @@ public class DayNightControl : MonoBehaviour
 
         if (changeFogColor)
         {
-            tmpDurationFog += Time.deltaTime;
+            elapsedFog += Time.deltaTime;
             // The current fog colour is passed as both Source and From, so each step is measured
             // from where the fog is now toward newFogColor.
-            RenderSettings.fogColor = calcColor(RenderSettings.fogColor, RenderSettings.fogColor, newFogColor, durationFog - tmpDurationFog);
+            RenderSettings.fogColor = calcColor(RenderSettings.fogColor, RenderSettings.fogColor, newFogColor, durationFog - elapsedFog);
 
 
             // The comparison chooses whether the Library.Lerp result is subtracted or added, so
@@ -107,33 +107,32 @@ public class DayNightControl : MonoBehaviour
             // below works the same way.
             if (RenderSettings.fogStartDistance > startFog)
             {
-                RenderSettings.fogStartDistance -= Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - tmpDurationFog);
+                RenderSettings.fogStartDistance -= Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - elapsedFog);
             }
             else
             {
-                RenderSettings.fogStartDistance += Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - tmpDurationFog);
+                RenderSettings.fogStartDistance += Library.Lerp(RenderSettings.fogStartDistance, startFog, durationFog - elapsedFog);
             }
 
             if (RenderSettings.fogEndDistance > endFog)
             {
-                RenderSettings.fogEndDistance -= Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - tmpDurationFog);
+                RenderSettings.fogEndDistance -= Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - elapsedFog);
             }
             else
             {
-                RenderSettings.fogEndDistance += Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - tmpDurationFog);
+                RenderSettings.fogEndDistance += Library.Lerp(RenderSettings.fogEndDistance, endFog, durationFog - elapsedFog);
             }
 
             SkyFog.color = RenderSettings.fogColor;
 
             // Once elapsed time reaches durationFog, the block below snaps colour and distances
             // exactly to their targets, so the stepwise easing need not land on them.
-            changeFogColor = tmpDurationFog < durationFog;
+            changeFogColor = elapsedFog < durationFog;
 
             if (!changeFogColor)
             {
-                Color tmp = newFogColor;
-                SkyFog.color = tmp;
-                RenderSettings.fogColor = tmp;
+                SkyFog.color = newFogColor;
+                RenderSettings.fogColor = newFogColor;
 
                 RenderSettings.fogEndDistance = endFog;
                 RenderSettings.fogStartDistance = startFog;
@@ -247,8 +246,7 @@ public class DayNightControl : MonoBehaviour
         }
 
 
-        Source = new Color(Source.r + R, Source.g + G, Source.b + B, Source.a + A);
-        return Source;
+        return new Color(Source.r + R, Source.g + G, Source.b + B, Source.a + A);
     }
 
     /// <summary>

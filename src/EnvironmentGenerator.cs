@@ -396,20 +396,20 @@ public class EnvironmentGenerator : MonoBehaviour
         // FirstPrefab.
         Worlds[CurrentWorldIndex].createpart = 0;
 
-        int rlmCount = this.transform.childCount;
-        for (int i = rlmCount - 1; i >= 0; i--)
+        int childCount = this.transform.childCount;
+        for (int i = childCount - 1; i >= 0; i--)
         {
             GameObject.Destroy(gameObject.transform.GetChild(i).gameObject);
         }
 
-        rlmCount = ObstaclesLocation.transform.childCount;
-        for (int i = rlmCount - 1; i >= 0; i--)
+        childCount = ObstaclesLocation.transform.childCount;
+        for (int i = childCount - 1; i >= 0; i--)
         {
             GameObject.Destroy(ObstaclesLocation.transform.GetChild(i).gameObject);
         }
 
-        rlmCount = ParentsObject.transform.childCount;
-        for (int i = rlmCount - 1; i >= 0; i--)
+        childCount = ParentsObject.transform.childCount;
+        for (int i = childCount - 1; i >= 0; i--)
         {
             GameObject.Destroy(ParentsObject.transform.GetChild(i).gameObject);
         }
@@ -652,10 +652,10 @@ public class EnvironmentGenerator : MonoBehaviour
             {
                 lastObsGO = (GameObject)Instantiate(Worlds[CurrentWorldIndex].Obstacles[Random.Range(0, Worlds[CurrentWorldIndex].Obstacles.Length)], ObstaclesLocation.transform.position, new Quaternion());
                 lastObsGO.transform.parent = this.ObstaclesLocation.transform;
-                ObstaclesControl tC = lastObsGO.GetComponent<ObstaclesControl>();
-                if (tC != null)
+                ObstaclesControl obstacleControl = lastObsGO.GetComponent<ObstaclesControl>();
+                if (obstacleControl != null)
                 {
-                    lastObsLenght = tC.Lenght;
+                    lastObsLenght = obstacleControl.Lenght;
                 }
                 else
                 {

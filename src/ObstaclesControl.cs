@@ -19,14 +19,14 @@ public class ObstaclesControl : MonoBehaviour
     /// <summary>
     /// مقدار جسم برخورد کننده به آن
     /// </summary>
-    private Collider[] c;
+    private Collider[] colliders;
     public virtual void Awake()
     {
         // Health is stored as a random base plus hits / 100. InitializeHealth 1 becomes base +
         // 0.01, which reads back as 1.
         baseHealth = UnityEngine.Random.Range(1000f, 10000f);
         health = InitializeHealth / 100.0f + baseHealth;
-        c = GetComponents<Collider>();
+        colliders = GetComponents<Collider>();
     }
     public int Health
     {
@@ -55,7 +55,7 @@ public class ObstaclesControl : MonoBehaviour
     {
         // This disables colliders but does not destroy the object, so it stays visible and can no
         // longer be hit.
-        foreach (var item in c)
+        foreach (var item in colliders)
         {
             item.enabled = false;
         }
