@@ -20,7 +20,7 @@ public class Library
         // one frame instead of dividing by zero.
         if (duration == 0f)
         {
-            return Mathf.Abs((from - to) / 1f);
+            return Mathf.Abs(from - to);
         }
 
         // While timeScale is 0 deltaTime is 0 too, and 1 / timeScale would make the step NaN, so
@@ -48,7 +48,7 @@ public class Library
         // A zero duration returns the whole signed distance as a single step.
         if (duration == 0f)
         {
-            return (from - to) / 1f;
+            return from - to;
         }
 
         // As in Lerp, the step is 0 while timeScale is 0.
@@ -73,7 +73,7 @@ public class Library
     {
         if (duration == 0f)
         {
-            return Mathf.Abs((from - to) / 1f);
+            return Mathf.Abs(from - to);
         }
 
         // Uses unscaledDeltaTime, so the step keeps advancing when timeScale is 0.
